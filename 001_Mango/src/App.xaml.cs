@@ -1,0 +1,145 @@
+using Skyline.Forms;
+using Mango.Core;
+using Xamarin.Forms;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using Mango.Services;
+using Mango.Models;
+using Mango.Services.SQLite;
+using System.Threading.Tasks;
+
+namespace Mango
+{
+    public partial class App : Xamarin.Forms.Application
+    {
+        #region Constructors
+
+        public App()
+        {
+            InitializeComponent();
+            AppCtx.Instance.DeviceCulture = Mango.Resx.AppResources.Culture;
+            var navigationPage = new NavigationPage(new Views.StartupView());
+            Skyline.Forms.AppNavigation.Initialize(navigationPage, null);
+            MainPage = navigationPage;
+		}
+
+		#endregion
+
+		#region Overridable Methods
+
+		MessagePollingTimer _messagePollingTimer;
+
+		public void StopPolling()
+		{
+			if (_messagePollingTimer != null)
+			{
+				_messagePollingTimer.Cancel();
+				_messagePollingTimer = null;
+			}
+		}
+
+        public void StartPolling()
+        {
+            if (_messagePollingTimer == null)
+                _messagePollingTimer = new MessagePollingTimer();
+            _messagePollingTimer.Start();
+        }
+
+		protected override void OnStart()
+		{
+			AppCtx.Instance.IsInBackground = false;
+			base.OnStart();
+			Task.Run(async () =>
+			{
+				User user = AppCtx.Instance.User;
+				UserProfile profile =  await ProfileServices.LoadUserProfile();
+				user.Profile = profile;
+				if(AppCtx.Instance.User.Profile.SelectedLanguage != null)
+				{
+					var culture = new System.Globalization.CultureInfo(AppCtx.Instance.User.Profile.SelectedLanguage.CultureValue);
+                    Mango.Resx.AppResources.Culture = culture;
+                }
+			});
+
+            AppNavigation.CheckIfOffline();
+
+            // Handle when your app starts
+			AppCenter.Start("ios=NA;" +
+				"android=YOUR_ANDROID_APP_SECRET",
+					   typeof(Analytics), typeof(Crashes));
+
+             if (_messagePollingTimer == null)
+             {
+				_messagePollingTimer = new MessagePollingTimer();
+				_messagePollingTimer.Start();
+            }
+		}
+
+        protected override void OnSleep()
+		{
+            AppCtx.Instance.IsInBackground = true;
+            base.OnSleep();
+            // Handle when your app sleeps
+
+            if (_messagePollingTimer != null)
+            {
+				_messagePollingTimer.Cancel();
+				_messagePollingTimer = null;
+            }
+        }
+
+        protected override void OnResume()
+		{
+			base.OnResume();
+
+            AppNavigation.CheckIfOffline();
+
+			if (_messagePollingTimer == null)
+			{
+				_messagePollingTimer = new MessagePollingTimer();
+				_messagePollingTimer.Start();
+			}
+			AppCtx.Instance.IsInBackground = false;
+
+			if (!string.IsNullOrWhiteSpace(AppCtx.Instance.PushNotificationDeepLinkPage))
+			{
+				ProcessPushNotification(AppCtx.Instance.PushNotificationDeepLinkPage);
+				AppCtx.Instance.PushNotificationDeepLinkPage = "";
+			}
+        }
+
+        private void ProcessPushNotification(string page)
+		{
+			try
+			{
+				System.Threading.Tasks.Task.Run(async () => {
+					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: " + page, null);
+					await Task.Delay(5000);
+					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: delay complete", null);
+					var myViewModel = AppNavigation.GetPageViewModel<Mango.ViewModels.MemberVideosViewModel>(Skyline.Forms.AppNavigation.Constants.PageGroups.Main);
+					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: page id: " + myViewModel.PageID, null);
+					switch (page)
+					{
+						case "video":
+							Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: page case video", null);
+							MessagingCenter.Send<MangoApp, string>(AppCtx.application, Mango.Models.MessageNotifications.GotoDeepLink, AppCtx.Instance.PushNotificationDeepLink.ToString());
+							break;
+						default:
+							Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: page case notfound: " + page, null);
+							break;
+
+					}
+				});
+			}
+			catch (System.Exception e)
+			{
+				Microsoft.AppCenter.Analytics.Analytics.TrackEvent("async task ProcessPushNotification exception: " + e.Message + " - " + e.InnerException?.Message, null);
+			}
+
+        }
+
+		#endregion
+
+	}
+}

@@ -1,0 +1,19 @@
+using Mango.Models;
+using Skyline.Forms;
+using Newtonsoft.Json;
+using Skyline;
+
+namespace Mango
+{
+    public class AppConstants
+    {
+        public AppConstants()
+        {
+        }
+
+        public static string NotificationChannelName = "ManGONotifyChannel";
+        public static string MessageKey = "message";
+        public static string PageKey = "page";
+        public static string APSKey = "aps";
+    }
+}

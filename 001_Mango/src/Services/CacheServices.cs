@@ -1,0 +1,21 @@
+namespace Mango.Services
+{
+     internal static class CacheServices
+     {
+          #region Static Methods
+
+          public static void ResetAllCacheTimes()
+          {
+               DeviceServices.ResetLastCacheTime();
+               PlanServices.ResetLastCacheTime();
+               ActiveQuickTaskServices.ResetLastCacheTime();
+               CompletedQuickTaskServices.ResetLastCacheTime();
+               SiteLocationServices.ResetLastCacheTime();
+               SiteServices.ResetLastCacheTime();
+               DiscardedSkippedTaskServices.ResetLastCacheTime();
+               NonDiscardedSkippedTaskServices.ResetLastCacheTime();
+          }
+
+          #endregion
+     }
+}

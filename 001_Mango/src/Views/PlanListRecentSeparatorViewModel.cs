@@ -1,0 +1,8 @@
+using Skyline.Forms;
+
+namespace Mango.Views
+{
+    class PlanListRecentSeparatorViewModel : BaseViewModel
+    {
+    }
+}

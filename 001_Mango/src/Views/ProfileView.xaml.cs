@@ -1,0 +1,43 @@
+using System;
+using System.Threading.Tasks;
+
+using Xamarin.Forms;
+
+namespace Mango.Views
+{
+    public partial class ProfileView : ContentPage
+    {
+        public ProfileView()
+        {
+            InitializeComponent();
+
+            NavigationPage.SetHasNavigationBar(this, false);
+            NavigationPage.SetHasBackButton(this, false);
+
+            LanguagePicker.SelectedIndexChanged += LanguagePicker_SelectedIndexChanged;
+        }
+
+        private async void LanguagePicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (BindingContext is ProfileViewModel vm)
+            {
+                int idx = ((Picker)sender).SelectedIndex;
+                await vm.UpdateLanguage(idx);
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+
+            if (BindingContext is ProfileViewModel vm)
+            {
+                _ = Task.Run(async () =>
+                {
+                    await vm.SaveProfile();
+                });
+            }
+        }
+
+    }
+}

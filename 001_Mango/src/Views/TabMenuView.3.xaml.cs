@@ -1,0 +1,18 @@
+/*
+ * Code-behind for a content view that only loads its compiled XAML layout.
+ */
+using Mango.Resx;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Mango.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TabMenuView : ContentView
+    {
+        public TabMenuView()
+        {
+            InitializeComponent();
+        }
+    }
+}
