@@ -19,22 +19,6 @@ namespace Mango
     [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class App : Application
 	{
-		public App()
-		{
-			InitializeComponent();
-
-			MainPage = new NavigationPage(new HomeView());
-			// The logged-in flag must already be stored in Properties as a bool, because it is
-			// cast directly.
-			bool useLoginPage = (bool)Application.Current.Properties[Constants.PROPERTYKEY_LOGGEDIN] == false;
-			// When logged in, the handler call is not awaited, and with no page name it pushes
-			// nothing.
-			if (useLoginPage)
-				MainPage = new LoginView();
-			else
-				ProcessPushNotificationForCurrentPage();
-		}
-
         /// <summary>
         /// Handle message sent by user AFTER the user has logged in. 
         /// </summary>

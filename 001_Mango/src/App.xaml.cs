@@ -1,13 +1,12 @@
 using Skyline.Forms;
-using Mango.Core;
 using Xamarin.Forms;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Mango.Services;
 using Mango.Models;
-using Mango.Services.SQLite;
 using System.Threading.Tasks;
+using MangoApp = Mango.App;
 
 namespace Mango
 {
@@ -52,12 +51,12 @@ namespace Mango
 			base.OnStart();
 			Task.Run(async () =>
 			{
-				User user = AppCtx.Instance.User;
+				User user = AppCtx.Instance.User ?? (AppCtx.Instance.User = await UserService.GetPersistedUser());
 				UserProfile profile =  await ProfileServices.LoadUserProfile();
 				user.Profile = profile;
-				if(AppCtx.Instance.User.Profile.SelectedLanguage != null)
+				if(user.Profile.SelectedLanguage != null)
 				{
-					var culture = new System.Globalization.CultureInfo(AppCtx.Instance.User.Profile.SelectedLanguage.CultureValue);
+					var culture = new System.Globalization.CultureInfo(user.Profile.SelectedLanguage.CultureValue);
                     Mango.Resx.AppResources.Culture = culture;
                 }
 			});
@@ -104,7 +103,7 @@ namespace Mango
 
 			if (!string.IsNullOrWhiteSpace(AppCtx.Instance.PushNotificationDeepLinkPage))
 			{
-				ProcessPushNotification(AppCtx.Instance.PushNotificationDeepLinkPage);
+				ProcessPushNotificationForCurrentPage(AppCtx.Instance.PushNotificationDeepLinkPage);
 				AppCtx.Instance.PushNotificationDeepLinkPage = "";
 			}
         }

@@ -1,7 +1,6 @@
 using Mango.Models;
 using Skyline.Forms;
 using Newtonsoft.Json;
-using Skyline;
 
 namespace Mango
 {

@@ -1,7 +1,6 @@
 using Mango.Models;
 using Skyline.Forms;
 using Newtonsoft.Json;
-using Skyline;
 using System.Globalization;
 
 namespace Mango
@@ -32,6 +31,8 @@ namespace Mango
         }
 
         public AppCtx() { }
+
+        public static App application => (App)App.Current;
     }
 
     public class AppContextInstance : BaseViewModel //this stuff is almost static, but we are using this binding framework so, this will do the trick
@@ -40,6 +41,7 @@ namespace Mango
         public System.Globalization.CultureInfo DeviceCulture { get; set; }
 
         public string PushNotificationDeepLinkPage { get; set; }
+        public string PushNotificationDeepLink => PushNotificationDeepLinkPage;
 
         public bool IsInBackground { get; set; }
    

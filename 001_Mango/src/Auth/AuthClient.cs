@@ -11,7 +11,6 @@ using IdentityModel.OidcClient.Results;
 using Mango.Extensions;
 using Mango.Helpers;
 using Mango.Models;
-using Mango.NavigationServices;
 using Mango.Services;
 using Mango.Utils;
 using Microsoft.AppCenter.Crashes;
@@ -49,7 +48,7 @@ namespace Mango.Auth
                 {
                     _oidcClient = new OidcClient(new OidcClientOptions
                     {
-                        Authority = "https://login.identity.example",
+                        Authority = Secrets.Server ?? "https://login.identity.example",
                         ClientId = "YOUR_CLIENT_ID",
                         Scope = "openid profile email EasyCube.Api offline_access",
                         RedirectUri = "mangomobileapp://callback/",

@@ -29,5 +29,7 @@ namespace Mango.Helpers
         internal const string IdentityAuthorityUri = "https://login.example";
 
         internal const string IdentityRedirectUri = "mangomobileapp://callback/";         
+
+        internal static readonly string Server = System.Environment.GetEnvironmentVariable("MANGO_SERVER");
     }
 }

@@ -19,17 +19,17 @@ namespace Mango.Helpers
                 // and null falls to the default branch.
                 switch (value as StatusColorType?)
                 {
-                    case StatusColorType.LightGray:
+                    case StatusColorType.Normal:
                         // A missing resource key or a non-Color entry throws, and the catch below
                         // turns that into Transparent as well.
                         return (Color)Application.Current.Resources["AppColorMediumGray"];
-                    case StatusColorType.LightGreen:
+                    case StatusColorType.Green:
                         return (Color)Application.Current.Resources["AppColorStatusGreen"];
-                    case StatusColorType.LightYellow:
+                    case StatusColorType.Yellow:
                         return (Color)Application.Current.Resources["AppColorStatusYellow"];
-                    case StatusColorType.LightRed:
+                    case StatusColorType.Red:
                         return (Color)Application.Current.Resources["AppColorStatusRed"];
-                    case StatusColorType.Transparent:
+                    case StatusColorType.None:
                         return Color.Transparent;
                     default:
                         return Color.Transparent;

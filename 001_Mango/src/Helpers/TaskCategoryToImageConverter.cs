@@ -25,37 +25,37 @@ namespace Mango.Helpers
                 {
                     // Category names and icon names do not always match, so each pairing is
                     // written out explicitly rather than derived from the enum name.
-                    case TaskCategoryType.EmptyAshtray:
+                    case TaskCategoryType.AshTray:
                         return Icons.IconEmpty_ash_tray;
                     case TaskCategoryType.Bed:
                         return Icons.IconBed;
                     case TaskCategoryType.BedsideTable:
                         return Icons.IconBedside_table;
-                    case TaskCategoryType.EmptyTrashBin:
+                    case TaskCategoryType.Bin:
                         return Icons.IconEmpty_trash_bin;
                     // The dispenser categories (centre feed, hand towel, table, roll and skincare)
                     // each map to their own Dispenser_ icon, so no two of them share a picture.
-                    case TaskCategoryType.DispenserCentreFeed:
+                    case TaskCategoryType.CentreFeed:
                         return Icons.IconDispenser_centrefeed;
-                    case TaskCategoryType.Scrubber:
+                    case TaskCategoryType.CleaningMachine:
                         return Icons.IconScrubber;
-                    case TaskCategoryType.CoffeeMaker:
+                    case TaskCategoryType.CoffeeMachine:
                         return Icons.IconCoffee_maker;
-                    case TaskCategoryType.CleaningCartPlus:
+                    case TaskCategoryType.DischargeCleaning:
                         return Icons.IconCleaning_cart_plus;
-                    case TaskCategoryType.EmptyDishwasher:
+                    case TaskCategoryType.Dishwasher:
                         return Icons.IconEmpty_dishwasher;
-                    case TaskCategoryType.DustDoor:
+                    case TaskCategoryType.DoorFrame:
                         return Icons.IconDust_door;
                     case TaskCategoryType.DoorHandle:
                         return Icons.IconDoor_handle;
-                    case TaskCategoryType.FloorMop:
+                    case TaskCategoryType.DryMop:
                         return Icons.IconFloor_mop;
                     case TaskCategoryType.Fridge:
                         return Icons.IconFridge;
-                    case TaskCategoryType.DispenserHandToweld:
+                    case TaskCategoryType.HandTowelDispenser:
                         return Icons.IconDispenser_hand_towel;
-                    case TaskCategoryType.CleaningCartAlert:
+                    case TaskCategoryType.InfectiousCleaning:
                         return Icons.IconCleaning_cart_alert;
                     case TaskCategoryType.Keyboard:
                         return Icons.IconKeyboard;
@@ -63,21 +63,21 @@ namespace Mango.Helpers
                         return Icons.IconLight_panel_switch;
                     case TaskCategoryType.LinenCart:
                         return Icons.IconLinen_cart;
-                    case TaskCategoryType.BathroomMirror:
+                    case TaskCategoryType.Mirror:
                         return Icons.IconBathroom_mirror;
-                    case TaskCategoryType.MopWithBucket:
+                    case TaskCategoryType.MopFloors:
                         return Icons.IconMop_with_bucket;
-                    case TaskCategoryType.DispenserTable:
+                    case TaskCategoryType.NapkinDispenser:
                         return Icons.IconDispenser_table;
-                    case TaskCategoryType.CleaningCart:
+                    case TaskCategoryType.Other:
                         return Icons.IconCleaning_cart;
-                    case TaskCategoryType.EmergencyButton:
+                    case TaskCategoryType.PatientCall:
                         return Icons.IconEmergency_button;
-                    case TaskCategoryType.Painting:
+                    case TaskCategoryType.PictureFrame:
                         return Icons.IconPainting;
                     case TaskCategoryType.PowerSupplyPanel:
                         return Icons.IconPower_supply_panel;
-                    case TaskCategoryType.QualityImprovement:
+                    case TaskCategoryType.QualityAssessment:
                         return Icons.IconQuality_improvement;
                     case TaskCategoryType.RemoteControl:
                         return Icons.IconRemote_control;
@@ -85,9 +85,9 @@ namespace Mango.Helpers
                     // Table and DispenserTable and Tv and TvWithRemoteControl.
                     case TaskCategoryType.Roll:
                         return Icons.IconRoll;
-                    case TaskCategoryType.DispenserRoll:
+                    case TaskCategoryType.RollDispenser:
                         return Icons.IconDispenser_roll;
-                    case TaskCategoryType.Armchair:
+                    case TaskCategoryType.Seating:
                         return Icons.IconArmchair;
                     case TaskCategoryType.Shelf:
                         return Icons.IconShelf;
@@ -95,7 +95,7 @@ namespace Mango.Helpers
                         return Icons.IconShower;
                     case TaskCategoryType.Sink:
                         return Icons.IconSink;
-                    case TaskCategoryType.DispenserSkincare:
+                    case TaskCategoryType.SkinCareDispenser:
                         return Icons.IconDispenser_skincare;
                     case TaskCategoryType.SmartPhone:
                         return Icons.IconSmart_phone;
@@ -113,7 +113,7 @@ namespace Mango.Helpers
                         return Icons.IconToilet;
                     case TaskCategoryType.Tv:
                         return Icons.IconTv;
-                    case TaskCategoryType.TvWithRemoteControl:
+                    case TaskCategoryType.TvAndRemoteControl:
                         return Icons.IconTv_with_remote_control;
                     case TaskCategoryType.Urinal:
                         return Icons.IconUrinal;
@@ -123,9 +123,9 @@ namespace Mango.Helpers
                     // WindowHandle below use icons without it.
                     case TaskCategoryType.Wall:
                         return Icons.IconClean_wall;
-                    case TaskCategoryType.BookShelf:
+                    case TaskCategoryType.WallShelf:
                         return Icons.IconBook_shelf;
-                    case TaskCategoryType.Whiteboard:
+                    case TaskCategoryType.WhiteBoard:
                         return Icons.IconWhiteboard;
                     case TaskCategoryType.Window:
                         return Icons.IconClean_window;

@@ -261,7 +261,7 @@ namespace Mango.Services
                             locationId = quickTask.Location.Id,
                             due = quickTask.Due,
                             files = String.IsNullOrWhiteSpace(quickTask.FilePath) ? new List<object>() : new List<object>() { null },
-                            filesToRemove = String.IsNullOrWhiteSpace(quickTask.FilePath) && quickTask.Files != null ? quickTask.Files.Count < 1 ? new List<string>() : new List<string>() { quickTask.Files[0].Name } : new List<string>()
+                            filesToRemove = quickTask.IsFilePathChanged && quickTask.Files != null ? quickTask.Files.Count < 1 ? new List<string>() : new List<string>() { quickTask.Files[0].Name } : new List<string>()
                         }
                     },
                     OperationName = "quickTaskEdit"

@@ -14,6 +14,7 @@ namespace Mango.Services
                SiteServices.ResetLastCacheTime();
                DiscardedSkippedTaskServices.ResetLastCacheTime();
                NonDiscardedSkippedTaskServices.ResetLastCacheTime();
+               DashboardServices.ResetLastCacheTime();
           }
 
           #endregion

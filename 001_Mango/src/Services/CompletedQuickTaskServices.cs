@@ -107,7 +107,7 @@ namespace Mango.Services
                                    if (Enum.TryParse(task.Category, true, out TaskCategoryType taskCategoryType))
                                         task.TaskCategoryType = taskCategoryType;
                                    else
-                                        task.TaskCategoryType = TaskCategoryType.unknown;
+                                        task.TaskCategoryType = TaskCategoryType.Other;
 
                                    if (null != task.Location)
                                         task.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(task.Location.Id);

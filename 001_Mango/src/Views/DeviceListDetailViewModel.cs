@@ -8,7 +8,7 @@ namespace Mango.Views
         public DeviceListViewModel ParentVM { get; set; }
         public DeviceType Device { get; set; }
         public string Name { get; set; }
-        public StatusColorType Status { get; set; } = StatusColorType.BLANK;
+        public StatusColorType Status { get; set; } = StatusColorType.None;
         
     }
 }

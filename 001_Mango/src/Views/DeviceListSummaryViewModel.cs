@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Mango.Models;
 using Skyline.Forms;
-using Skyline.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Extended;
 

@@ -197,7 +197,7 @@ namespace Mango.Views
                 {
                     if (location.HasPeopleCounter.Value == true)
                     {
-                        DeviceStatus peopleCounter = new DeviceStatus { Device = DeviceType.PeopleCounter };
+                        DeviceStatus peopleCounter = new DeviceStatus { Device = DeviceType.People };
                         peopleCounter.YellowCount = location.PeopleCountStatus == StatusColorType.Yellow.ToString() ? location.PeopleCount : 0;
                         peopleCounter.RedCount = location.PeopleCountStatus == StatusColorType.Red.ToString() ? location.PeopleCount : 0;
                         // Show peopleCounter only if yellow or red
@@ -213,7 +213,7 @@ namespace Mango.Views
                 // Add visitor button if yellow or red
                 if (!String.IsNullOrEmpty(location.VisitorFeedbackStatus))
                 {
-                    DeviceStatus visitorFeedback = new DeviceStatus { Device = DeviceType.Visitor };
+                    DeviceStatus visitorFeedback = new DeviceStatus { Device = DeviceType.Feedback };
                     visitorFeedback.YellowCount = location.VisitorFeedbackStatus == StatusColorType.Yellow.ToString() ? 1 : 0;
                     visitorFeedback.RedCount = location.VisitorFeedbackStatus == StatusColorType.Red.ToString() ? 1 : 0;
                     if (visitorFeedback.YellowCount > 0 || visitorFeedback.RedCount > 0)

@@ -4,7 +4,6 @@ namespace Mango.Views
     using System.Threading.Tasks;
 
     using Mango.Models;
-    using Mango.Modules;
     using Mango.Resx;
     using Mango.Services;
     using Mango.Utils;

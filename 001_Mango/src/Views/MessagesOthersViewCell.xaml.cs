@@ -2,7 +2,6 @@
  * Builds a list cell for another person's message from its compiled XAML, with no logic of its
  * own.
  */
-using Mango.ViewModels.Messages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

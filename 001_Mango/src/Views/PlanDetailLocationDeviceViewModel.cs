@@ -7,6 +7,6 @@ namespace Mango.Views
     {
         public DeviceType Device { get; set; }
         public string Name { get; set; }
-        public StatusColorType Status { get; set; } = StatusColorType.Unknown;
+        public StatusColorType Status { get; set; } = StatusColorType.None;
     }
 }

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 
 using Mango.Helpers;
 using Mango.Models;
-using Mango.Helpers.Image;
 
 namespace Mango.Views
 {
@@ -15,7 +14,7 @@ namespace Mango.Views
 		public String Title { get; set; }
         public String TaskStatusImage { get; set; }
 
-        public TaskCategoryType CategoryType { get; set; } = TaskCategoryType.Uncategorized;
+        public TaskCategoryType CategoryType { get; set; } = TaskCategoryType.Other;
 
         public Int32? Repeats { get; set; }
         public Boolean IsRepeatsVisible { get; set; }

@@ -48,7 +48,7 @@ namespace Mango.Views
 					var summary = new PlanSummary { NumberOfPlans = plans.Count };
 					foreach (var plan in plans)
 					{
-						list.Add(new PlanListData { Plan = plan, PlanType = plan.StartedAt == null && plan.CompletedAt == null ? PlanListType.NotStarted : (plan.CompletedAt != null ? PlanListType.RecentlyCompleted : PlanListType.ActivePlan) });
+						list.Add(new PlanListData { Plan = plan, PlanType = plan.StartedAt == null && plan.CompletedAt == null ? PlanListType.NotStarted : (plan.CompletedAt != null ? PlanListType.RecentlyCompleted : PlanListType.Active) });
 						if (plan.CompletedAt != null)
 							summary.PlansCompleted++;
 						if (plan.StartedAt != null && plan.CompletedAt == null)
@@ -69,7 +69,7 @@ namespace Mango.Views
 					{
 						switch (planlistdata.PlanType)
 						{
-							case PlanListType.ActivePlan:
+							case PlanListType.Active:
 								itemsToAdd.Add(new PlanListActivePlanViewModel { Plan = planlistdata.Plan });
 								break;
 							case PlanListType.RecentSeparator:

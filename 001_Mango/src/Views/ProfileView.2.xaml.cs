@@ -15,12 +15,6 @@ namespace Mango.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfileView : ContentPage
     {
-         public ProfileView()
-         {
-            this.BindingContext = new ProfileViewModel();
-            this.Resources.Add("Culture", AppResources.Culture); //Forcing translation to get updated
-            InitializeComponent();
-         }
     }
 
     class ProfileViewModel : BaseAppPageViewModel

@@ -9,6 +9,8 @@ namespace Mango.Views
     {
         public ProfileView()
         {
+            this.BindingContext = new ProfileViewModel();
+            this.Resources.Add("Culture", Mango.Resx.AppResources.Culture); //Forcing translation to get updated
             InitializeComponent();
 
             NavigationPage.SetHasNavigationBar(this, false);

@@ -9,14 +9,9 @@ using Xamarin.Forms.Xaml;
 
 namespace Mango.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QuickTaskCreateView : ContentPage
     {
-        public QuickTaskCreateView()
-        {
-            InitializeComponent();
-
-        }
+        ContentPage PageView;
 
         private void InitializeComponent()
         {

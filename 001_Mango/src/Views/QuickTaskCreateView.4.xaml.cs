@@ -7,8 +7,11 @@ namespace Mango.Views
 {
     public partial class QuickTaskCreateView : ContentPage
     {
-        private sealed partial class ds
+        private sealed partial class ItemTemplateLoader
         {
+            internal object[] parentValues;
+            internal object root;
+
             internal object LoadDataTemplate()
             {
                 var separatorLine = new BoxView();

@@ -549,8 +549,8 @@ namespace Mango.Views
                 {
                     QuickTask = new QuickTask
                     {
-                        TaskCategoryType = TaskCategoryType.SiteLocation,
-                        Category = TaskCategoryType.SiteLocation.ToString(),
+                        TaskCategoryType = TaskCategoryType.Other,
+                        Category = TaskCategoryType.Other.ToString(),
                         Location = new Mango.Models.Location
                         {
                             Id = editLocation.Id,
@@ -562,8 +562,8 @@ namespace Mango.Views
                 {
                     QuickTask = new QuickTask
                     {
-                        Category = TaskCategoryType.SiteLocation.ToString(),
-                        TaskCategoryType = TaskCategoryType.SiteLocation
+                        Category = TaskCategoryType.Other.ToString(),
+                        TaskCategoryType = TaskCategoryType.Other
                     };
                 }
             }
@@ -571,8 +571,8 @@ namespace Mango.Views
             {
                 QuickTask = new QuickTask
                 {
-                    Category = TaskCategoryType.SiteLocation.ToString(),
-                    TaskCategoryType = TaskCategoryType.SiteLocation
+                    Category = TaskCategoryType.Other.ToString(),
+                    TaskCategoryType = TaskCategoryType.Other
                 };
             }
 

@@ -3,7 +3,6 @@ using Mango.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Mango.Models.Api;
 using Mango.Resx;
 
 namespace Mango.Views

@@ -1,9 +1,7 @@
 using Mango.Helpers;
 using Mango.Models;
-using Mango.Models.Interfaces;
 using Mango.Resx;
 using Mango.Services;
-using Mango.Themes;
 using Microsoft.AppCenter.Analytics;
 using Skyline.Forms;
 using System;

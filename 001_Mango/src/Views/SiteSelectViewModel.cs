@@ -71,7 +71,22 @@ namespace Mango.Views
             }
         }
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        private bool _showBackButton;
+        /// <summary>
+        /// Shown when the page was opened from the header rather than after sign-in or startup.
+        /// </summary>
+        public bool ShowBackButton
+        {
+            get { return _showBackButton; }
+            set
+            {
+                _showBackButton = value;
+                OnPropertyChanged();
+            }
+        }
+
+        private ICommand _goBackClickedCommand;
+        public ICommand GoBackClickedCommand => _goBackClickedCommand ?? (_goBackClickedCommand = new ViewModelCommand(this, async () => await AppNavigation.PopAsync()));
 
         private ICommand _locationClickedCommand;
         /// <summary>
@@ -98,6 +113,7 @@ namespace Mango.Views
 
         public override async Task OnPageLoadedAsync(Type previousPage, object viewParameter)
         {
+            ShowBackButton = previousPage != typeof(LoginView) && previousPage != typeof(StartupView);
             Locations.Clear();
             // Passing true asks the service for the beginning again, so a reload does not continue
             // from an earlier page.
@@ -185,15 +201,6 @@ namespace Mango.Views
 
             // navigate to home
             await AppNavigation.PushAsync(new HomeView(), true, true);
-        }
-
-        /// <summary>
-        /// CallerMemberName fills in the caller's name, so the IsBusy setter raises the change for
-        /// "IsBusy".
-        /// </summary>
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

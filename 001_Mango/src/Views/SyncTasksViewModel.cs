@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Skyline.Forms;
 
 namespace Mango.Views
@@ -18,8 +19,15 @@ namespace Mango.Views
 			}
 		}
 
+		private bool _syncStarted; //Appearing and the page load both start the sync, only the first one runs it
+		private ICommand _appearingCommand;
+		public ICommand AppearingCommand => _appearingCommand ?? (_appearingCommand = new ViewModelCommand(this, async () => await OnPageLoadedAsync(null, null)));
+
 		public override async Task OnPageLoadedAsync(Type previousPage, object viewParameter)
 		{
+			if (_syncStarted)
+				return;
+			_syncStarted = true;
 			try
 			{
 				await ProcessQueue();

@@ -17,8 +17,8 @@ namespace Mango.Views
         {
             InitializeComponent ();
 
-            NavigationPage.SetHasNavigationBar(this, false);
-            NavigationPage.SetHasBackButton(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasBackButton(this, false);
 
             _viewModel = BindingContext as ThreadMessagesViewModel;
         }

@@ -161,7 +161,7 @@ namespace Mango.Views
 
                     if (items.Count != _unformattedMessages.Count)
                     {
-                        Device.BeginInvokeOnMainThread(() =>
+                        Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                         {
                             IsUpdatingData = true;
 
@@ -246,7 +246,7 @@ namespace Mango.Views
                         Body = message.Body,
                         TimeDisplay = message.CreatedAt.ToString("h:mm tt"),
                         Name = participant == null ? "" : participant.Name,
-                        ContactType = participant == null ? ContactType.Unknown : participant.TypeName.ToLower() == CONST_USER ? ContactType.Child : ContactType.Adult,
+                        ContactType = participant == null ? ContactType.None : participant.TypeName.ToLower() == CONST_USER ? ContactType.User : ContactType.Team,
                     };
                     newItems.Add(newMessage);
                 }

@@ -1,18 +1,16 @@
-/*
- * Code-behind for a content view that only loads its compiled XAML layout.
- */
-using Mango.Resx;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Mango.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TabMenuView : ContentView
+    public partial class HomeView : ContentPage
     {
-        public TabMenuView()
+        public HomeView()
         {
             InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            NavigationPage.SetHasBackButton(this, false);
         }
     }
 }

@@ -1,0 +1,7 @@
+namespace Mango
+{
+    public static class MainTabs
+    {
+        public const int Overview = 1;
+    }
+}

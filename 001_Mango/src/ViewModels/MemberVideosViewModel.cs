@@ -1,0 +1,8 @@
+using Skyline.Forms;
+
+namespace Mango.ViewModels
+{
+    class MemberVideosViewModel : BasePageViewModel
+    {
+    }
+}
