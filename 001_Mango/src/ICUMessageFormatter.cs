@@ -16,9 +16,9 @@ namespace Mango
             {
                 var formatter = new MessageFormatter(true, "en");
                 String localLanguage;
-                if (AppCtx.Instance?.User?.Profile?.SelectedLanguage == null)
+                if (AppCtx.Instance?.User?.Profile?.SelectedLanguage?.CultureValue == null)
                 {
-                    localLanguage = AppResources.ResourceManager.GetString(resourceKey);
+                    localLanguage = AppResources.ResourceManager.GetString(resourceKey, AppResources.Culture);
                 }
                 else
                 {

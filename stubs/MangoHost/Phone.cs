@@ -115,13 +115,14 @@ namespace MangoHost
         }
 
         /// <summary>
-        /// Launches the app: a new App, then start.
+        /// Launches the app: a new App, then start (the app context and the texts' culture start as in a new process).
         /// </summary>
         public Task StartAsync()
         {
             return RunAsync(() =>
             {
                 AppCtx.Clear();
+                Mango.Resx.AppResources.Culture = null;
                 App = new App();
                 App.SendStart();
             });

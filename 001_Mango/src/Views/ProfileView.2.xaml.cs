@@ -139,7 +139,7 @@ namespace Mango.Views
                 }
                 else
 			    {
-                    UserProfile.SelectedLanguage = LanguageList[_selectedLanguageIndex];
+                    UserProfile.SelectedLanguage = LanguageList[selectedIndex];
 				    AppResources.Culture = new CultureInfo(UserProfile.SelectedLanguage.CultureValue);
 			    }
 
