@@ -1,9 +1,7 @@
 /*
- * Sets the app's root page at startup and turns a push notification's page name into navigation.
- * The constructor starts on a navigation page holding the home view, switches to the login view
- * when the stored logged-in flag is false, and otherwise calls the notification handler. The
- * handler acts only for a user with a selected location and when the quick task create view isn't
- * showing, then pushes the named page on the main thread.
+ * Turns a push notification's page name into navigation (OnResume calls it). The handler acts
+ * only for a user with a selected location and when the quick task create view isn't showing,
+ * then pushes the named page on the main thread.
  */
 using System;
 using Skyline.Forms;
