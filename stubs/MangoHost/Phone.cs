@@ -394,7 +394,7 @@ namespace MangoHost
             switch (words[0].ToLowerInvariant())
             {
                 case "show":
-                    Print(Show());
+                    Print(words.Length > 1 ? string.Join(Environment.NewLine, Values(Value(words[1])).Select(v => $"  {words[1]}.{v.Name} = {v.Value}")) : Show());
                     return;
                 case "offline":
                     Connectivity.NetworkAccess = NetworkAccess.None;
