@@ -174,6 +174,8 @@ namespace MangoHost
 
         public Task<bool> TypeAsync(string path, string value) => RunAsync(() => Type(path, value));
 
+        public Task<bool> ScrollAsync() => RunAsync(Scroll);
+
         public Task<string> ShowAsync() => RunAsync(Show);
 
         public Task<List<object>> ItemsAsync() => RunAsync(() => ListItems);
@@ -297,6 +299,7 @@ namespace MangoHost
         {
             var items = Items();
             return Values(Page?.BindingContext).Select(v => $"  {v.Name} = {v.Value}")
+                .Concat(Parts(Page?.BindingContext).SelectMany(p => Values(p.Value).Select(v => $"  {p.Name}.{v.Name} = {v.Value}")))
                 .Concat(items.Select((item, i) => $"  {i}: {Describe(item.Item)}")).ToList();
         }
 
@@ -333,6 +336,14 @@ namespace MangoHost
             {
                 return "! " + e.InnerException?.Message;
             }
+        }
+
+        // The view models a page's view model holds for its views (e.g. a summary), by property name.
+        static IEnumerable<(string Name, object Value)> Parts(object source)
+        {
+            return (source?.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance) ?? new PropertyInfo[0])
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && !IsSimple(p.PropertyType))
+                .Select(p => (p.Name, ValueOf(p, source))).Where(v => v.Item2 is INotifyPropertyChanged && !(v.Item2 is IEnumerable));
         }
 
         static bool IsSimple(System.Type type)
@@ -394,6 +405,9 @@ namespace MangoHost
             {
                 case "show":
                     Print(Show());
+                    return;
+                case "scroll":
+                    Scroll();
                     return;
                 case "offline":
                     Connectivity.NetworkAccess = NetworkAccess.None;
@@ -550,6 +564,18 @@ namespace MangoHost
                 listView.BeginRefresh();
             else
                 command.Execute(parameter);
+            return true;
+        }
+
+        // Scrolls the page's lists to their end: the last row appears, as the platform's list sends it.
+        bool Scroll()
+        {
+            foreach (var listView in Elements(Page).OfType<ListView>())
+            {
+                var cells = ((ITemplatedItemsView<Cell>)listView).TemplatedItems;
+                if (cells.Count > 0)
+                    listView.SendCellAppearing(cells[cells.Count - 1]);
+            }
             return true;
         }
 

@@ -19,6 +19,7 @@ namespace MangoServer
         public string Username { get; set; }
         public string Locale { get; set; }
         public List<int> TeamIds { get; set; } = new List<int>();
+        public List<int> SiteIds { get; set; } = new List<int>();
         public List<RoleData> Roles { get; set; } = new List<RoleData>();
     }
 

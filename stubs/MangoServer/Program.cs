@@ -28,6 +28,7 @@ builder.WebHost.UseUrls(issuer);
 var tokenLifetime = TimeSpan.FromSeconds(builder.Configuration.GetValue("AccessTokenLifetime", 3600));
 
 var store = Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+store.SignedInUserId = builder.Configuration.GetValue("SignedInUserId", store.SignedInUserId);
 builder.Services.AddSingleton(store);
 builder.Services.AddSingleton<FileStore>();
 var resolverTypes = new Dictionary<string, (Type Resolvers, Type Source)>

@@ -114,12 +114,19 @@ namespace MangoServer
             return _store.Users.First(u => u.Id == context.UserId());
         }
 
+        /// <summary>
+        /// The customers with the sites the signed-in user may choose; customers without such a site are left out.
+        /// </summary>
         [GraphQLMetadata("customers")]
-        public Connection<CustomerData> Customers(int? first, string after)
+        public Connection<CustomerData> Customers(IResolveFieldContext context, int? first, string after)
         {
             lock (_store)
             {
-                return Connection<CustomerData>.Page(_store.Customers.OrderBy(c => c.Id).ToList(), first, after);
+                var siteIds = _store.Users.First(u => u.Id == context.UserId()).SiteIds;
+                var customers = _store.Customers.OrderBy(c => c.Id)
+                    .Select(c => new CustomerData { Id = c.Id, Name = c.Name, Sites = c.Sites.Where(s => siteIds.Contains(s.Id)).ToList() })
+                    .Where(c => c.Sites.Count > 0).ToList();
+                return Connection<CustomerData>.Page(customers, first, after);
             }
         }
 
