@@ -2,9 +2,9 @@
  * Fills a scrolling list of customers, each followed by its Location sites, and sends the user on
  * once a site is settled. Page load and refresh clear the list and fetch from the beginning
  * through GetMoreCustomers. Scrolling pulls further pages through the same method until the list
- * holds as many entries as the last total the service reported. GetMoreCustomers also drives
- * navigation: a zero total offers sign-out or home, and a batch with exactly one site saves that
- * site and goes home at once.
+ * holds as many customers as the last total the service reported. GetMoreCustomers also drives
+ * navigation: a zero total offers sign-out or home, and a first batch with exactly one site saves
+ * that site and goes home at once.
  */
 using System;
 using System.Collections.Generic;
@@ -56,7 +56,7 @@ namespace Mango.Views
                 {
                     // Lifted comparison: while _totalCount is null the result is false, so no
                     // extra page loads before a first fetch.
-                    return Locations.Count < _totalCount;
+                    return Locations.OfType<Customer>().Count() < _totalCount;
                 }
             };
         }
@@ -175,7 +175,7 @@ namespace Mango.Views
                         await AppNavigation.PushAsync(new HomeView(), false, true);
                     }
                 }
-                else if (totalSites == 1)
+                else if (loadBeginning && totalSites == 1)
                 {
                     // if there's one site, select it and save to preferences
                     // goto home page
