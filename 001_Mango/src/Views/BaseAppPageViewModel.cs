@@ -350,7 +350,7 @@ namespace Mango.Views
                 {
                     if (dashboardResponse.Devices != null)
                     {
-                        IsDeviceStatusYellow = dashboardResponse.Devices.Where(a => a.FirstStatus == Models.StatusColorType.Yellow || a.SecondStatus == Models.StatusColorType.Yellow).Count() > 0;
+                        IsDeviceStatusYellow = dashboardResponse.Devices.Where(a => a.FirstStatus == Models.StatusColorType.Yellow || a.IsSecondCountVisible && a.SecondStatus == Models.StatusColorType.Yellow).Count() > 0;
                         IsDeviceStatusRed = dashboardResponse.Devices.Where(a => a.FirstStatus == Models.StatusColorType.Red).Count() > 0;
                     }
                     SkippedTasksTabCount = dashboardResponse.SkippedTasks?.SkippedTasks;
