@@ -37,6 +37,9 @@ namespace Mango.Tests
         /// <summary>Seconds an access token lives on the server; null keeps the server's default.</summary>
         protected virtual int? AccessTokenLifetime => null;
 
+        /// <summary>The user the server's sign-in provider signs in; null keeps the seed's.</summary>
+        protected virtual int? SignedInUserId => null;
+
         public async Task InitializeAsync()
         {
             await StartServerAsync();
@@ -55,6 +58,8 @@ namespace Mango.Tests
             var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(Root, "stubs/MangoServer/bin", Configuration, "net10.0/MangoServer.dll")}\" {Server}") { RedirectStandardOutput = true, RedirectStandardError = true };
             if (AccessTokenLifetime != null)
                 info.Environment["AccessTokenLifetime"] = AccessTokenLifetime.ToString();
+            if (SignedInUserId != null)
+                info.Environment["SignedInUserId"] = SignedInUserId.ToString();
             _server = Process.Start(info);
             _server.OutputDataReceived += (s, e) => { };
             _server.BeginOutputReadLine();
