@@ -175,6 +175,8 @@ namespace MangoHost
 
         public Task<bool> TypeAsync(string path, string value) => RunAsync(() => Type(path, value));
 
+        public Task<bool> ScrollAsync() => RunAsync(Scroll);
+
         public Task<string> ShowAsync() => RunAsync(Show);
 
         public Task<List<object>> ItemsAsync() => RunAsync(() => ListItems);
@@ -298,6 +300,7 @@ namespace MangoHost
         {
             var items = Items();
             return Values(Page?.BindingContext).Select(v => $"  {v.Name} = {v.Value}")
+                .Concat(Parts(Page?.BindingContext).SelectMany(p => Values(p.Value).Select(v => $"  {p.Name}.{v.Name} = {v.Value}")))
                 .Concat(items.Select((item, i) => $"  {i}: {Describe(item.Item)}")).ToList();
         }
 
@@ -334,6 +337,14 @@ namespace MangoHost
             {
                 return "! " + e.InnerException?.Message;
             }
+        }
+
+        // The view models a page's view model holds for its views (e.g. a summary), by property name.
+        static IEnumerable<(string Name, object Value)> Parts(object source)
+        {
+            return (source?.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance) ?? new PropertyInfo[0])
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && !IsSimple(p.PropertyType))
+                .Select(p => (p.Name, ValueOf(p, source))).Where(v => v.Item2 is INotifyPropertyChanged && !(v.Item2 is IEnumerable));
         }
 
         static bool IsSimple(System.Type type)
@@ -395,6 +406,9 @@ namespace MangoHost
             {
                 case "show":
                     Print(words.Length > 1 ? string.Join(Environment.NewLine, Values(Value(words[1])).Select(v => $"  {words[1]}.{v.Name} = {v.Value}")) : Show());
+                    return;
+                case "scroll":
+                    Scroll();
                     return;
                 case "offline":
                     Connectivity.NetworkAccess = NetworkAccess.None;
@@ -551,6 +565,18 @@ namespace MangoHost
                 listView.BeginRefresh();
             else
                 command.Execute(parameter);
+            return true;
+        }
+
+        // Scrolls the page's lists to their end: the last row appears, as the platform's list sends it.
+        bool Scroll()
+        {
+            foreach (var listView in Elements(Page).OfType<ListView>())
+            {
+                var cells = ((ITemplatedItemsView<Cell>)listView).TemplatedItems;
+                if (cells.Count > 0)
+                    listView.SendCellAppearing(cells[cells.Count - 1]);
+            }
             return true;
         }
 
