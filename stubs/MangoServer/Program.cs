@@ -158,7 +158,8 @@ app.MapGet("/.well-known/jwks", () =>
     });
 });
 
-// No login page: the seeded signed-in user is signed in at once and the browser goes straight back with a code.
+// No login page: the seeded signed-in user (or the seeded user whose username a login_hint names) is signed in at once
+// and the browser goes straight back with a code.
 app.MapGet("/connect/authorize", (HttpRequest request) =>
 {
     var query = request.Query;
@@ -169,7 +170,8 @@ app.MapGet("/connect/authorize", (HttpRequest request) =>
         return Results.BadRequest("invalid_request: response_type=code, client_id, redirect_uri and an S256 code_challenge are required");
     }
     var code = NewHandle();
-    codes[code] = (store.SignedInUserId, query["client_id"], redirectUri, query["code_challenge"], query["nonce"]);
+    var userId = store.Users.FirstOrDefault(u => u.Username == query["login_hint"])?.Id ?? store.SignedInUserId;
+    codes[code] = (userId, query["client_id"], redirectUri, query["code_challenge"], query["nonce"]);
     var separator = redirectUri.Contains('?') ? "&" : "?";
     return Results.Redirect(redirectUri + separator + "code=" + code + (state == null ? "" : "&state=" + Uri.EscapeDataString(state)));
 });
