@@ -79,6 +79,7 @@ namespace Mango.Views
     private async Task LoadData(bool useCacheIfAvailable)
     {
       var contacts = await ContactServices.GetContacts(useCacheIfAvailable);
+      Contacts.Clear();
       Contacts.AddItems(contacts);
     }
 

@@ -98,6 +98,7 @@ namespace Mango.Views
                 Threads.Clear();
                 if (threads != null)
                 {
+                    threads.ForEach(x => x.IsOld = !x.LastMessageDate.IsInCurrentWeek(DateTime.Now));
                     Threads.AddItems(threads.OrderByDescending(x => x.LastMessageDate));
                 }
             }

@@ -84,6 +84,7 @@ namespace Mango.Views
                                 //Ok, now that the thread is created, cache its id so polling can use it, and load its messages.
 
                                 _thread.Id = newTreadId.Value;
+                                Message = string.Empty;
                                 await LoadMessageData();
                             }
                             else
