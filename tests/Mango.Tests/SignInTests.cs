@@ -63,14 +63,14 @@ namespace Mango.Tests
 
     public class TokenRenewalTests : AppTest
     {
-        protected override int? AccessTokenLifetime => 2;
+        protected override int? AccessTokenLifetime => 5;
 
         [Fact]
         public async Task AnExpiredAccessTokenIsRenewedBeforeTheCall()
         {
             await SignInAsync();
             var firstToken = await Phone.RunAsync(() => AppCtx.Instance.User.Token);
-            await Task.Delay(2500);
+            await Task.Delay(5500);
 
             await Phone.TapItemAsync("LocationClicked", 1);
             await WaitForPageAsync<HomeView>();

@@ -123,6 +123,8 @@ namespace Mango.Auth
                     // login they stay subscribed for the next attempt.
                     LoginScreenClosing = null;
 
+                    mangoApp.StartPolling();
+
                     return true;
                 }
 
