@@ -96,6 +96,9 @@ namespace Mango.Tests
 
         protected Task WaitForPageAsync<T>() => Phone.WaitUntilAsync(() => Phone.Page is T && !((Phone.Page.BindingContext as Skyline.Forms.BasePageViewModel)?.IsUpdatingData ?? false), 30000);
 
+        /// <summary>Waits until the page's value at path equals expected (values load after the page shows).</summary>
+        protected Task WaitForValueAsync(string path, object expected) => Phone.WaitUntilAsync(() => Equals(Phone.Value(path), expected), 30000);
+
         protected async Task<PhoneAlert> WaitForAlertAsync()
         {
             await Phone.WaitUntilAsync(() => Phone.Alerts.Any(), 30000);

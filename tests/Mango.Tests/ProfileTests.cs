@@ -14,8 +14,6 @@ namespace Mango.Tests
             await WaitForPageAsync<ProfileView>();
         }
 
-        Task<object> HomeSkippedMessageAsync() => Phone.RunAsync(() => Phone.Value("SkippedTasksSummary.SkippedTasksMessage"));
-
         string StoredProfile => File.ReadAllText(Path.Combine(DataDirectory, "userprofile.json"));
 
         [Fact]
@@ -30,19 +28,19 @@ namespace Mango.Tests
             await Phone.TypeAsync("SelectedLanguageIndex", "Svenska");
             await WaitForPageAsync<HomeView>();
             Assert.Equal("Överhoppade uppgifter", AppResources.SkippedTasks);
-            Assert.Equal("3 överhoppade uppgifter", await HomeSkippedMessageAsync());
+            await WaitForValueAsync("SkippedTasksSummary.SkippedTasksMessage", "3 överhoppade uppgifter");
             Assert.Contains("\"sv-SE\"", StoredProfile);
 
             await StartPhoneAsync(restart: true);
             await WaitForPageAsync<HomeView>();
             await OpenProfileAsync();
-            Assert.Equal("Profil", await Phone.RunAsync(() => Phone.Value("HeaderDisplayText")));
-            Assert.Equal(2, await Phone.RunAsync(() => Phone.Value("SelectedLanguageIndex")));
+            await WaitForValueAsync("HeaderDisplayText", "Profil");
+            await WaitForValueAsync("SelectedLanguageIndex", 2);
 
             await Phone.TypeAsync("SelectedLanguageIndex", "0");
             await WaitForPageAsync<HomeView>();
             Assert.Null(AppResources.Culture);
-            Assert.Equal("3 skipped tasks", await HomeSkippedMessageAsync());
+            await WaitForValueAsync("SkippedTasksSummary.SkippedTasksMessage", "3 skipped tasks");
             Assert.Contains("\"SelectedLanguage\":null", StoredProfile);
         }
     }
