@@ -19,7 +19,8 @@ namespace Mango.Views
 
         public FastObservableCollection<object> Locations { get; set; } = new FastObservableCollection<object>();
 
-        public ICommand SearchCommand => new Command<string>(LoadDevices);
+        private ICommand _searchCommand;
+        public ICommand SearchCommand => _searchCommand ?? (_searchCommand = new Command<string>(LoadDevices));
 
         public DeviceListViewModel()
         {
@@ -96,6 +97,7 @@ namespace Mango.Views
 
         public async override Task OnPageRefreshedAsync()
         {
+            _locationDevices = null;
             await LoadData(useCacheIfAvailable: false);
         }
 
