@@ -45,6 +45,8 @@ namespace Mango.Views
             get => _isActiveToggled;
             set
             {
+                if (_isActiveToggled == value)
+                    return;
                 _isActiveToggled = value;
 
                 Task.Run(async () => 
