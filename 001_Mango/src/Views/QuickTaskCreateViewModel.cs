@@ -245,7 +245,7 @@ namespace Mango.Views
                     if (await AppNavigation.DisplayAlert("", AppResources.PhotoRemoveQuestion, AppResources.Yes, AppResources.No))
                     {
                         File = null;
-                        QuickTask.Files = null;
+                        QuickTask.IsFilePathChanged = true;
                     }
 
                     return;
