@@ -148,7 +148,7 @@ namespace Mango.Services
 
         private static async Task<PagingListData<QuickTask>> GetCachedData()
         {
-            if (_data == null)
+            if (_data.Items.Count == 0)
             {
                 var jsonFileService = new JsonFileService();
                 var cachedData = await jsonFileService.ReadObjectFromFile<PagingListData<QuickTask>>(_quickTasksFilename);

@@ -143,7 +143,7 @@ namespace Mango.Services
 
           private static async Task<PagingListData<QuickTask>> GetCachedData()
           {
-               if (null == _data)
+               if (0 == _data.Items.Count)
                {
                     PagingListData<QuickTask> pagingData = await new JsonFileService().ReadObjectFromFile<PagingListData<QuickTask>>(_quickTasksFilename);
 
