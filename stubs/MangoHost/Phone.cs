@@ -306,6 +306,10 @@ namespace MangoHost
                 return item?.ToString() ?? "null";
 
             var values = Values(item).Where(v => v.Value is string text && text.Length > 0).Take(4).ToList();
+            // An item that only wraps a model (a cell's view model): the model's texts, as its cell shows them.
+            if (values.Count == 0)
+                values = item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0 && !IsSimple(p.PropertyType))
+                    .SelectMany(p => Values(ValueOf(p, item)).Where(v => v.Value is string text && text.Length > 0).Select(v => (p.Name + "." + v.Name, v.Value))).Take(4).ToList();
             if (values.Count == 0)
                 values = Values(item).Take(4).ToList();
             return item.GetType().Name + " " + string.Join(", ", values.Select(v => $"{v.Name}={v.Value}"));
@@ -542,7 +546,7 @@ namespace MangoHost
         // not tapped: the refresh view or list bound to it starts refreshing and runs it.
         bool Execute(ICommand command, object parameter, string name, BindableObject touchable = null)
         {
-            if (!command.CanExecute(parameter))
+            if (!command.CanExecute(parameter) || (touchable as VisualElement)?.IsEnabled == false)
                 return Fail($"? {name} is disabled");
             if (touchable is RefreshView refreshView)
                 refreshView.IsRefreshing = true;
