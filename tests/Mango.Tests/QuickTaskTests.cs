@@ -169,6 +169,7 @@ namespace Mango.Tests
             await WaitForPageAsync<QuickTaskListView>();
             await RefreshAsync();
             Assert.Equal("Offline one", (await NamesAsync())[0]);
+            Assert.Single(await NamesAsync(), n => n == "Offline one");
         }
 
         [Fact]
