@@ -1,10 +1,6 @@
-using System;
 using System.Threading.Tasks;
 using GraphQL.Common.Request;
 using Mango.Models;
-using Mango.Utils;
-using Newtonsoft.Json.Linq;
-using Skyline.Forms.Services;
 
 namespace Mango.Services
 {
@@ -12,32 +8,17 @@ namespace Mango.Services
     {
         #region Fields
 
-        private static Dashboard _dashboard;
-
-        private static DateTime _dashboardLastTimeUpdated = DateTime.MinValue;
-
-        private static string _dashboardFilename = "dashboard.json";
+        private static readonly CachedData<Dashboard> _dashboard =
+            new CachedData<Dashboard>("dashboard.json", nameof(DashboardServices), afterReset: () => new Dashboard());
 
         #endregion Fields
 
         #region Static Methods
 
-        public static async Task<Dashboard> GetDashboardSummary(bool useCacheIfAvailable)
+        public static Task<Dashboard> GetDashboardSummary(bool useCacheIfAvailable)
         {
-            try
-            {
-                if (GraphQLService.IsOfflineOrUseCache(useCacheIfAvailable, _dashboardLastTimeUpdated))
-                {
-                    return await GetCachedData();
-                }
-
-                var location = AppCtx.Instance.User?.SelectedLocation;
-                if (location == null || location.Id == 0)
-                {
-                    return await GetCachedData();
-                }
-
-                var response = await GraphQLService.PostAsync(new GraphQLRequest()
+            return _dashboard.GetForSelectedSite(useCacheIfAvailable, siteId =>
+                GraphQLService.QueryAsync<Dashboard>(new GraphQLRequest()
                 {
                     Query = @"query dashboard($siteId: Int!) {
                                 dashboard(siteId: $siteId) {
@@ -64,39 +45,14 @@ namespace Mango.Services
                             }",
                     Variables = new
                     {
-                        siteId = location.Id
+                        siteId
                     }
-                });
-                if (response.Errors != null)
-                {
-                    LogUtil.Log(response.Errors, nameof(DashboardServices));
-                }
-                var dashboard = (response.Data as JObject)?.SelectToken("dashboard")?.ToObject<Dashboard>();
-                if (dashboard != null)
-                {
-                    _dashboard = dashboard;
-                    _dashboardLastTimeUpdated = DateTime.Now;
-                    await new JsonFileService().WriteObjectToFile(_dashboardFilename, _dashboard);
-                }
-
-                return await GetCachedData();
-            }
-            catch (Exception e)
-            {
-                LogUtil.Log(e, nameof(DashboardServices));
-                return _dashboard;
-            }
+                }, "dashboard", nameof(DashboardServices)));
         }
 
         public static void ResetLastCacheTime()
         {
-            _dashboardLastTimeUpdated = DateTime.MinValue;
-            _dashboard = new Dashboard();
-        }
-
-        private static async Task<Dashboard> GetCachedData()
-        {
-            return _dashboard ?? (_dashboard = await new JsonFileService().ReadObjectFromFile<Dashboard>(_dashboardFilename));
+            _dashboard.Reset();
         }
 
         #endregion Static Methods

@@ -8,7 +8,9 @@ using GraphQL.Common.Request;
 using GraphQL.Common.Response;
 using Mango.Auth;
 using Mango.Helpers;
+using Mango.Utils;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Skyline.Forms;
 
 namespace Mango.Services
@@ -43,6 +45,20 @@ namespace Mango.Services
                 response.EnsureSuccessStatusCode();
             }
             return graphQLResponse;
+        }
+
+        /// <summary>
+        /// Posts the request, logs its errors for className and gives the response's data under token
+        /// (null when there is none).
+        /// </summary>
+        public static async Task<T> QueryAsync<T>(GraphQLRequest request, string token, string className) where T : class
+        {
+            var response = await PostAsync(request);
+            if (response.Errors != null)
+            {
+                LogUtil.Log(response.Errors, className);
+            }
+            return (response.Data as JObject)?.SelectToken(token)?.ToObject<T>();
         }
 
         public static async Task<HttpResponseMessage> PostQuickTaskAsync(GraphQLRequest request, string filePath)

@@ -6,7 +6,6 @@ using GraphQL.Common.Request;
 using Mango.Models;
 using Mango.Utils;
 using Newtonsoft.Json.Linq;
-using Skyline.Forms.Services;
 
 namespace Mango.Services
 {
@@ -14,26 +13,17 @@ namespace Mango.Services
     {
         #region Fields
 
-        private static List<Thread> _threads;
-
-        private static DateTime _threadsLastTimeUpdated = DateTime.MinValue;
-
-        private static string _threadsFilename = "threads.json";
+        private static readonly CachedData<List<Thread>> _threads =
+            new CachedData<List<Thread>>("threads.json", nameof(MessageServices), () => new List<Thread>());
 
         #endregion Fields
 
         #region Static Methods
 
-        public static async Task<List<Thread>> GetThreads(bool useCacheIfAvailable)
+        public static Task<List<Thread>> GetThreads(bool useCacheIfAvailable)
         {
-            try
-            {
-                if (GraphQLService.IsOfflineOrUseCache(useCacheIfAvailable, _threadsLastTimeUpdated))
-                {
-                    return await GetCachedData();
-                }
-
-                var response = await GraphQLService.PostAsync(new GraphQLRequest()
+            return _threads.Get(useCacheIfAvailable, () =>
+                GraphQLService.QueryAsync<List<Thread>>(new GraphQLRequest()
                 {
                     Query = @"query threads {
                                 threads {
@@ -47,33 +37,14 @@ namespace Mango.Services
                                     }
                                 }
                             }"
-                });
-                if (response.Errors != null)
-                {
-                    LogUtil.Log(response.Errors, nameof(MessageServices));
-                }
-                var threads = (response.Data as JObject)?.SelectToken("threads")?.ToObject<List<Thread>>();
-                if (threads != null)
-                {
-                    _threads = threads;
-                    _threadsLastTimeUpdated = DateTime.Now;
-                    await new JsonFileService().WriteObjectToFile(_threadsFilename, _threads);
-                }
-
-                return await GetCachedData();
-            }
-            catch (Exception e)
-            {
-                LogUtil.Log(e, nameof(MessageServices));
-                return _threads ?? new List<Thread>();
-            }
+                }, "threads", nameof(MessageServices)));
         }
 
         public static async Task<List<ThreadMessage>> GetThreadMessages(int threadId)
         {
             try
             {
-                var response = await GraphQLService.PostAsync(new GraphQLRequest()
+                var threadMessages = await GraphQLService.QueryAsync<List<ThreadMessage>>(new GraphQLRequest()
                 {
                     Query = @"query threadMessages($threadId: Int!) {
                                 threadMessages(threadId: $threadId) {
@@ -90,12 +61,8 @@ namespace Mango.Services
                     {
                         threadId
                     }
-                });
-                if (response.Errors != null)
-                {
-                    LogUtil.Log(response.Errors, nameof(MessageServices));
-                }
-                return (response.Data as JObject)?.SelectToken("threadMessages")?.ToObject<List<ThreadMessage>>() ?? new List<ThreadMessage>();
+                }, "threadMessages", nameof(MessageServices));
+                return threadMessages ?? new List<ThreadMessage>();
             }
             catch (Exception e)
             {
@@ -132,7 +99,7 @@ namespace Mango.Services
                 }
 
                 // the new thread shows in the conversations at their next load
-                _threadsLastTimeUpdated = DateTime.MinValue;
+                _threads.Expire();
                 return (response.Data as JObject)?.SelectToken("threadCreate")?.ToObject<int?>();
             }
             catch (Exception e)
@@ -170,7 +137,7 @@ namespace Mango.Services
                     return false;
                 }
 
-                _threadsLastTimeUpdated = DateTime.MinValue;
+                _threads.Expire();
                 return (response.Data as JObject)?.SelectToken("threadMessageCreate.id")?.ToObject<int?>() != null;
             }
             catch (Exception e)
@@ -182,17 +149,7 @@ namespace Mango.Services
 
         public static void ResetLastCacheTime()
         {
-            _threadsLastTimeUpdated = DateTime.MinValue;
-            _threads = new List<Thread>();
-        }
-
-        private static async Task<List<Thread>> GetCachedData()
-        {
-            if (_threads == null)
-            {
-                _threads = await new JsonFileService().ReadObjectFromFile<List<Thread>>(_threadsFilename);
-            }
-            return _threads ?? new List<Thread>();
+            _threads.Reset();
         }
 
         #endregion Static Methods

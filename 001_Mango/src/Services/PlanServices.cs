@@ -1,11 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using GraphQL.Common.Request;
 using Mango.Models;
-using Mango.Utils;
-using Newtonsoft.Json.Linq;
-using Skyline.Forms.Services;
 
 namespace Mango.Services
 {
@@ -13,32 +9,17 @@ namespace Mango.Services
     {
         #region Fields
 
-        private static List<Plan> _plans;
-
-        private static DateTime _plansLastTimeUpdated = DateTime.MinValue;
-
-        private static string _plansFilename = "plans.json";
+        private static readonly CachedData<List<Plan>> _plans =
+            new CachedData<List<Plan>>("plans.json", nameof(PlanServices), () => new List<Plan>());
 
         #endregion Fields
 
         #region Static Methods
 
-        public static async Task<List<Plan>> GetPlans(bool useCacheIfAvailable)
+        public static Task<List<Plan>> GetPlans(bool useCacheIfAvailable)
         {
-            try
-            {
-                if (GraphQLService.IsOfflineOrUseCache(useCacheIfAvailable, _plansLastTimeUpdated))
-                {
-                    return await GetCachedData();
-                }
-
-                var location = AppCtx.Instance.User?.SelectedLocation;
-                if (location == null || location.Id == 0)
-                {
-                    return await GetCachedData();
-                }
-
-                var response = await GraphQLService.PostAsync(new GraphQLRequest()
+            return _plans.GetForSelectedSite(useCacheIfAvailable, siteId =>
+                GraphQLService.QueryAsync<List<Plan>>(new GraphQLRequest()
                 {
                     Query = @"query plans($siteId: Int!) {
                                 plans(siteId: $siteId) {
@@ -108,43 +89,14 @@ namespace Mango.Services
                             }",
                     Variables = new
                     {
-                        siteId = location.Id
+                        siteId
                     }
-                });
-                if (response.Errors != null)
-                {
-                    LogUtil.Log(response.Errors, nameof(PlanServices));
-                }
-                var plans = (response.Data as JObject)?.SelectToken("plans")?.ToObject<List<Plan>>();
-                if (plans != null)
-                {
-                    _plans = plans;
-                    _plansLastTimeUpdated = DateTime.Now;
-                    await new JsonFileService().WriteObjectToFile(_plansFilename, _plans);
-                }
-
-                return await GetCachedData();
-            }
-            catch (Exception e)
-            {
-                LogUtil.Log(e, nameof(PlanServices));
-                return _plans ?? new List<Plan>();
-            }
+                }, "plans", nameof(PlanServices)));
         }
 
         public static void ResetLastCacheTime()
         {
-            _plansLastTimeUpdated = DateTime.MinValue;
-            _plans = new List<Plan>();
-        }
-
-        private static async Task<List<Plan>> GetCachedData()
-        {
-            if (_plans == null)
-            {
-                _plans = await new JsonFileService().ReadObjectFromFile<List<Plan>>(_plansFilename);
-            }
-            return _plans ?? new List<Plan>();
+            _plans.Reset();
         }
 
         #endregion Static Methods

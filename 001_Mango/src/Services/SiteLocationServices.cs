@@ -1,12 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GraphQL.Common.Request;
 using Mango.Models;
-using Mango.Utils;
-using Newtonsoft.Json.Linq;
-using Skyline.Forms.Services;
 
 namespace Mango.Services
 {
@@ -14,32 +10,18 @@ namespace Mango.Services
     {
         #region Fields
 
-        private static List<SiteLocation> _siteLocations;
-
-        private static DateTime _siteLocationsLastTimeUpdated = DateTime.MinValue;
-
-        private static string _siteLocationsFilename = "sitelocations.json";
+        private static readonly CachedData<List<SiteLocation>> _siteLocations =
+            new CachedData<List<SiteLocation>>("sitelocations.json", nameof(SiteLocationServices), () => new List<SiteLocation>());
 
         #endregion Fields
 
         #region Static Methods
 
-        public static async Task<List<SiteLocation>> GetSiteLocations(bool useCacheIfAvailable)
+        public static Task<List<SiteLocation>> GetSiteLocations(bool useCacheIfAvailable)
         {
-            try
+            return _siteLocations.GetForSelectedSite(useCacheIfAvailable, async siteId =>
             {
-                if (GraphQLService.IsOfflineOrUseCache(useCacheIfAvailable, _siteLocationsLastTimeUpdated))
-                {
-                    return await GetCachedData();
-                }
-
-                var location = AppCtx.Instance.User?.SelectedLocation;
-                if (location == null || location.Id == 0)
-                {
-                    return await GetCachedData();
-                }
-
-                var response = await GraphQLService.PostAsync(new GraphQLRequest()
+                var siteLocations = await GraphQLService.QueryAsync<List<SiteLocation>>(new GraphQLRequest()
                 {
                     Query = @"query siteLocations($siteId: Int!) {
                                 siteLocations(siteId: $siteId) {
@@ -58,14 +40,9 @@ namespace Mango.Services
                             }",
                     Variables = new
                     {
-                        siteId = location.Id
+                        siteId
                     }
-                });
-                if (response.Errors != null)
-                {
-                    LogUtil.Log(response.Errors, nameof(SiteLocationServices));
-                }
-                var siteLocations = (response.Data as JObject)?.SelectToken("siteLocations")?.ToObject<List<SiteLocation>>();
+                }, "siteLocations", nameof(SiteLocationServices));
                 if (siteLocations != null)
                 {
                     #region Build Breadcrumbs
@@ -84,19 +61,9 @@ namespace Mango.Services
                     }
 
                     #endregion Build Breadcrumbs
-
-                    _siteLocations = siteLocations;
-                    _siteLocationsLastTimeUpdated = DateTime.Now;
-                    await new JsonFileService().WriteObjectToFile(_siteLocationsFilename, _siteLocations);
                 }
-
-                return await GetCachedData();
-            }
-            catch (Exception e)
-            {
-                LogUtil.Log(e, nameof(SiteLocationServices));
-                return _siteLocations ?? new List<SiteLocation>();
-            }
+                return siteLocations;
+            });
         }
 
         /// <summary>
@@ -139,22 +106,12 @@ namespace Mango.Services
         /// </summary>
         public static string GetCachedBreadcrumb(int locationId)
         {
-            return _siteLocations?.FirstOrDefault(x => x.Id == locationId)?.BreadCrumb ?? "";
+            return _siteLocations.Data?.FirstOrDefault(x => x.Id == locationId)?.BreadCrumb ?? "";
         }
 
         public static void ResetLastCacheTime()
         {
-            _siteLocationsLastTimeUpdated = DateTime.MinValue;
-            _siteLocations = new List<SiteLocation>();
-        }
-
-        private static async Task<List<SiteLocation>> GetCachedData()
-        {
-            if (_siteLocations == null)
-            {
-                _siteLocations = await new JsonFileService().ReadObjectFromFile<List<SiteLocation>>(_siteLocationsFilename);
-            }
-            return _siteLocations ?? new List<SiteLocation>();
+            _siteLocations.Reset();
         }
 
         #endregion Static Methods

@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using GraphQL.Common.Request;
 using Mango.Helpers;
 using Mango.Models;
-using Mango.Utils;
-using Newtonsoft.Json.Linq;
 
 namespace Mango.Services
 {
@@ -27,7 +25,7 @@ namespace Mango.Services
                 return null;
             }
 
-            var response = await GraphQLService.PostAsync(new GraphQLRequest()
+            var skippedTasks = await GraphQLService.QueryAsync<List<SkippedTask>>(new GraphQLRequest()
             {
                 Query = @"query skippedTasks($siteId: Int!, $isDiscarded: Boolean!) {
                             skippedTasks(siteId: $siteId, isDiscarded: $isDiscarded) {
@@ -60,12 +58,7 @@ namespace Mango.Services
                     siteId = location.Id,
                     isDiscarded
                 }
-            });
-            if (response.Errors != null)
-            {
-                LogUtil.Log(response.Errors, className);
-            }
-            var skippedTasks = (response.Data as JObject)?.SelectToken("skippedTasks")?.ToObject<List<SkippedTask>>();
+            }, "skippedTasks", className);
             if (skippedTasks != null)
             {
                 foreach (var skippedTask in skippedTasks)

@@ -1,9 +1,6 @@
-using System;
 using System.Threading.Tasks;
 using GraphQL.Common.Request;
 using Mango.Models;
-using Mango.Utils;
-using Newtonsoft.Json.Linq;
 using Skyline.Forms.Services;
 
 namespace Mango.Services
@@ -14,11 +11,10 @@ namespace Mango.Services
 
         internal const string UserFilename = "user.json";
 
-        private static LoggedInUser _loggedInUser;
-
-        private static DateTime _loggedInUserLastTimeUpdated = DateTime.MinValue;
-
         internal const string LoggedInUserFilename = "loggedinuser.json";
+
+        private static readonly CachedData<LoggedInUser> _loggedInUser =
+            new CachedData<LoggedInUser>(LoggedInUserFilename, nameof(UserService));
 
         #endregion Fields
 
@@ -40,16 +36,10 @@ namespace Mango.Services
             await PersistUser(AppCtx.Instance.User);
         }
 
-        public static async Task<LoggedInUser> GetLoggedInUser()
+        public static Task<LoggedInUser> GetLoggedInUser()
         {
-            try
-            {
-                if (GraphQLService.IsOfflineOrUseCache(true, _loggedInUserLastTimeUpdated))
-                {
-                    return await GetCachedData();
-                }
-
-                var response = await GraphQLService.PostAsync(new GraphQLRequest()
+            return _loggedInUser.Get(true, () =>
+                GraphQLService.QueryAsync<LoggedInUser>(new GraphQLRequest()
                 {
                     Query = @"query loggedInUser {
                                 loggedInUser {
@@ -58,37 +48,12 @@ namespace Mango.Services
                                     __typename
                                 }
                             }"
-                });
-                if (response.Errors != null)
-                {
-                    LogUtil.Log(response.Errors, nameof(UserService));
-                }
-                var loggedInUser = (response.Data as JObject)?.SelectToken("loggedInUser")?.ToObject<LoggedInUser>();
-                if (loggedInUser != null)
-                {
-                    _loggedInUser = loggedInUser;
-                    _loggedInUserLastTimeUpdated = DateTime.Now;
-                    await new JsonFileService().WriteObjectToFile(LoggedInUserFilename, _loggedInUser);
-                }
-
-                return await GetCachedData();
-            }
-            catch (Exception e)
-            {
-                LogUtil.Log(e, nameof(UserService));
-                return _loggedInUser;
-            }
+                }, "loggedInUser", nameof(UserService)));
         }
 
         public static void ResetLastCacheTime()
         {
-            _loggedInUserLastTimeUpdated = DateTime.MinValue;
-            _loggedInUser = null;
-        }
-
-        private static async Task<LoggedInUser> GetCachedData()
-        {
-            return _loggedInUser ?? (_loggedInUser = await new JsonFileService().ReadObjectFromFile<LoggedInUser>(LoggedInUserFilename));
+            _loggedInUser.Reset();
         }
 
         #endregion Static Methods
