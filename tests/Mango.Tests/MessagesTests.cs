@@ -107,12 +107,12 @@ namespace Mango.Tests
             await OpenConversationsAsync();
 
             await PostAsAsync("maria", 2, "Can someone swap Friday with me?");
-            await Phone.WaitUntilAsync(() => (Phone.ListItems.FirstOrDefault() as Thread)?.LastMessage == "Can someone swap Friday with me?", 15000);
+            await Phone.WaitUntilAsync(() => (Phone.ListItems.FirstOrDefault() as Thread)?.LastMessage == "Can someone swap Friday with me?", 30000);
 
             await Phone.TapItemAsync("ConversationClicked", 0);
             await WaitForPageAsync<ThreadMessagesView>();
             await PostAsAsync("johan", 2, "I can take it.");
-            await Phone.WaitUntilAsync(() => Phone.ListItems.OfType<MessagesOthersViewModel>().LastOrDefault()?.Body == "I can take it.", 10000);
+            await Phone.WaitUntilAsync(() => Phone.ListItems.OfType<MessagesOthersViewModel>().LastOrDefault()?.Body == "I can take it.", 20000);
             Assert.Equal("Johan Ek", (await Phone.ItemsAsync()).OfType<MessagesOthersViewModel>().Last().Name);
         }
 

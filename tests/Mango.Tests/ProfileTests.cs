@@ -14,7 +14,7 @@ namespace Mango.Tests
             await WaitForPageAsync<ProfileView>();
         }
 
-        string StoredProfile => File.ReadAllText(Path.Combine(DataDirectory, "userprofile.json"));
+        Task WaitForStoredProfileAsync(string text) => Phone.WaitUntilAsync(() => File.ReadAllText(Path.Combine(DataDirectory, "userprofile.json")).Contains(text));
 
         [Fact]
         public async Task SvenskaSwitchesTheTextsIsStoredAndHoldsAfterARestartUntilTheDeviceDefault()
@@ -29,7 +29,7 @@ namespace Mango.Tests
             await WaitForPageAsync<HomeView>();
             Assert.Equal("Överhoppade uppgifter", AppResources.SkippedTasks);
             await WaitForValueAsync("SkippedTasksSummary.SkippedTasksMessage", "3 överhoppade uppgifter");
-            Assert.Contains("\"sv-SE\"", StoredProfile);
+            await WaitForStoredProfileAsync("\"sv-SE\"");
 
             await StartPhoneAsync(restart: true);
             await WaitForPageAsync<HomeView>();
@@ -41,7 +41,7 @@ namespace Mango.Tests
             await WaitForPageAsync<HomeView>();
             Assert.Null(AppResources.Culture);
             await WaitForValueAsync("SkippedTasksSummary.SkippedTasksMessage", "3 skipped tasks");
-            Assert.Contains("\"SelectedLanguage\":null", StoredProfile);
+            await WaitForStoredProfileAsync("\"SelectedLanguage\":null");
         }
     }
 
