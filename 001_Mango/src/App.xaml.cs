@@ -53,10 +53,10 @@ namespace Mango
 			{
 				User user = AppCtx.Instance.User ?? (AppCtx.Instance.User = await UserService.GetPersistedUser());
 				UserProfile profile =  await ProfileServices.LoadUserProfile();
-				user.Profile = profile;
-				if(user.Profile.SelectedLanguage != null)
+				if (user != null) user.Profile = profile;
+				if(profile.SelectedLanguage != null)
 				{
-					var culture = new System.Globalization.CultureInfo(user.Profile.SelectedLanguage.CultureValue);
+					var culture = new System.Globalization.CultureInfo(profile.SelectedLanguage.CultureValue);
                     Mango.Resx.AppResources.Culture = culture;
                 }
 			});

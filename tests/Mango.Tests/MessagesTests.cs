@@ -98,6 +98,12 @@ namespace Mango.Tests
             await OpenConversationsAsync();
             var thread = (await Phone.ItemsAsync()).Cast<Thread>().First();
             Assert.Equal(("Erik Lund, Maria Berg", "Meeting at 3 in the gym"), (thread.ParticipantDisplay, thread.LastMessage));
+
+            await Phone.TapAsync("ContactsClicked");
+            await WaitForPageAsync<ContactsView>();
+            await Phone.WaitUntilAsync(() => Phone.ListItems.Count == 7);
+            await Phone.TapAsync("StartChatClicked");
+            Assert.Equal(AppResources.StartChatErrorMessage, (await WaitForAlertAsync()).Message);
         }
 
         [Fact]

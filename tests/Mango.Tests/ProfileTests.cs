@@ -37,6 +37,13 @@ namespace Mango.Tests
             await WaitForValueAsync("HeaderDisplayText", "Profil");
             await WaitForValueAsync("SelectedLanguageIndex", 2);
 
+            await Phone.TapAsync("LogoutClicked");
+            await WaitForPageAsync<LoginView>();
+            await StartPhoneAsync(restart: true);
+            await SignInToSiteAsync();
+            await OpenProfileAsync();
+            await WaitForValueAsync("HeaderDisplayText", "Profil");
+
             await Phone.TypeAsync("SelectedLanguageIndex", "0");
             await WaitForPageAsync<HomeView>();
             Assert.Null(AppResources.Culture);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using GraphQL.Common.Request;
 using Mango.Models;
@@ -16,9 +17,12 @@ namespace Mango.Services
 
         #region Static Methods
 
-        public static Task<List<Contact>> GetContacts(bool useCacheIfAvailable)
+        /// <summary>
+        /// Fresh copies of the cached contacts, so each Contacts page starts with none selected.
+        /// </summary>
+        public static async Task<List<Contact>> GetContacts(bool useCacheIfAvailable)
         {
-            return _contacts.Get(useCacheIfAvailable, () =>
+            var contacts = await _contacts.Get(useCacheIfAvailable, () =>
                 GraphQLService.QueryAsync<List<Contact>>(new GraphQLRequest()
                 {
                     Query = @"query contacts {
@@ -29,6 +33,7 @@ namespace Mango.Services
                                 }
                             }"
                 }, "contacts", nameof(ContactServices)));
+            return contacts.Select(x => new Contact { Id = x.Id, Name = x.Name, TypeName = x.TypeName }).ToList();
         }
 
         public static void ResetLastCacheTime()
