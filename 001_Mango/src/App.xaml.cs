@@ -108,11 +108,11 @@ namespace Mango
 			}
         }
 
-        private void ProcessPushNotification(string page)
+        private async void ProcessPushNotification(string page)
 		{
 			try
 			{
-				System.Threading.Tasks.Task.Run(async () => {
+				await System.Threading.Tasks.Task.Run(async () => {
 					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: " + page, null);
 					await Task.Delay(5000);
 					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: delay complete", null);

@@ -54,6 +54,10 @@ namespace Mango.Tests
             Assert.Equal(5, messages.Count);
             Assert.True(expected.Count >= 8, "messages of several days, each day under its separator");
             Assert.Equal(expected, await MessageLinesAsync());
+
+            // Sara (user 5) and Cleaning Team North (team 5) share an id: each message still names its own sender.
+            await OpenThreadAsync(1);
+            Assert.Equal(new[] { "Sara Nilsson", "Cleaning Team North", "Sara Nilsson" }, (await Phone.ItemsAsync()).OfType<MessagesOthersViewModel>().Select(m => m.Name));
         }
 
         [Fact]

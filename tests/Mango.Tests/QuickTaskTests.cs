@@ -43,6 +43,14 @@ namespace Mango.Tests
             await Phone.TypeAsync("IsActiveToggled", "false");
             await Phone.WaitUntilAsync(() => Phone.ListItems.Count == 6 && !(bool)Phone.Value("IsUpdatingData"));
             Assert.All(await Phone.ItemsAsync(), i => Assert.NotNull(((QuickTaskListItemViewModel)i).Task.CompletedAt));
+
+            // Offline with nothing in memory, the completed tasks come from their cache file.
+            await Phone.SetOnlineAsync(false);
+            await Phone.RunAsync(() => CompletedQuickTaskServices.ClearData());
+            await Phone.TypeAsync("IsActiveToggled", "true");
+            await Phone.WaitUntilAsync(() => Phone.ListItems.Count == 51 && !(bool)Phone.Value("IsUpdatingData"));
+            await Phone.TypeAsync("IsActiveToggled", "false");
+            await Phone.WaitUntilAsync(() => Phone.ListItems.Count == 6 && !(bool)Phone.Value("IsUpdatingData"));
         }
 
         [Fact]

@@ -22,6 +22,12 @@ namespace Mango.Tests
             await StartPhoneAsync(restart: true);
             await WaitForPageAsync<HomeView>();
             Assert.Equal("Central Office", await Phone.ValueAsync("HeaderDisplayText"));
+
+            // A stored user that cannot be read (a cut-off file) opens Login instead of staying on the splash.
+            await Phone.RunAsync(() => AppCtx.Instance.User = null);
+            File.WriteAllText(Path.Combine(DataDirectory, "user.json"), "{\"Name\":");
+            await StartPhoneAsync(restart: true);
+            await WaitForPageAsync<LoginView>();
         }
 
         [Fact]

@@ -66,6 +66,8 @@ namespace Mango.Views
                             BoxNotCompleted.WidthRequest = barNotCompleted;
                             BoxNotCompleted.Margin = new Thickness(barCompleted + barSkipped, 0, 0, 0);
                         }
+                        else
+                            BoxCompleted.WidthRequest = BoxSkipped.WidthRequest = BoxNotCompleted.WidthRequest = 0;
                     }
                 }
             }

@@ -36,7 +36,14 @@ namespace Mango.Views
             {
                 _ = Task.Run(async () =>
                 {
-                    await vm.SaveProfile();
+                    try
+                    {
+                        await vm.SaveProfile();
+                    }
+                    catch (Exception ex)
+                    {
+                        Microsoft.AppCenter.Analytics.Analytics.TrackEvent("SaveProfile exception: " + ex.Message + " - " + ex.InnerException?.Message);
+                    }
                 });
             }
         }

@@ -512,7 +512,7 @@ namespace Mango.Views
                     Id = editQuickTask.Id,
                     Name = editQuickTask.Name,
                     Description = editQuickTask.Description,
-                    DueDate = editQuickTask.Due?.Date ?? DateTime.Now,
+                    DueDate = editQuickTask.Due?.Date ?? DateTime.Now.AddHours(1).Date,
                     DueTime = editQuickTask.Due?.TimeOfDay ?? new TimeSpan(DateTime.Now.AddHours(1).Hour, DateTime.Now.Minute, 0),
                     Category = editQuickTask.Category,
                     Location = editQuickTask.Location,
@@ -535,10 +535,10 @@ namespace Mango.Views
                     var bytes = await QuickTaskServices.GetAttachmentFromBlobStorage(QuickTask.Files[0].Name);
                     if (bytes != null)
                     {
-                        await Task.Run(() => File = new MediaFile("", () =>
+                        File = new MediaFile("", () =>
                         {
                             return new MemoryStream(bytes);
-                        }));
+                        });
                     }
                 }
             }

@@ -49,10 +49,17 @@ namespace Mango.Views
                     return;
                 _isActiveToggled = value;
 
-                Task.Run(async () => 
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => 
                 {
                     IsUpdatingData = true;
-                    await LoadData(true);
+                    try
+                    {
+                        await LoadData(true);
+                    }
+                    catch (Exception ex)
+                    {
+                        Analytics.TrackEvent($"IsActiveToggled exception: {ex.Message} - {ex.InnerException?.Message}");
+                    }
                     IsUpdatingData = false;
                 });
 

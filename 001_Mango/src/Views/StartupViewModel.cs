@@ -39,6 +39,7 @@ namespace Mango.Views
                 catch(Exception ex)
                 {
                     Analytics.TrackEvent("AppearingCommand exception: " + ex.Message + " - " + ex.InnerException?.Message, null);
+                    await AppNavigation.PushAsync(new LoginView());
                 }
 
 

@@ -239,8 +239,8 @@ namespace Mango.Views
                 else
                 {
                     //We need to display this message using the name of the person who sent it, as well as some aesthetic information to let them know if this person is a child 
-                    //or a team member.  Find the person in our thread object that matches the userId or teamId
-                    Participant participant = _thread.Participants.Where(x => x.Id == message.UserId || x.Id == message.TeamId).SingleOrDefault();
+                    //or a team member.  Find the person in our thread object: the team that matches the teamId, else the user that matches the userId
+                    Participant participant = _thread.Participants.Where(x => x.TypeName.ToLower() == CONST_USER ? message.TeamId == null && x.Id == message.UserId : x.Id == message.TeamId).SingleOrDefault();
 
                     MessagesOthersViewModel newMessage = new MessagesOthersViewModel()
                     {
