@@ -6,7 +6,6 @@ using Microsoft.AppCenter.Crashes;
 using Mango.Services;
 using Mango.Models;
 using System.Threading.Tasks;
-using MangoApp = Mango.App;
 
 namespace Mango
 {
@@ -56,8 +55,7 @@ namespace Mango
 				if (user != null) user.Profile = profile;
 				if(profile.SelectedLanguage != null)
 				{
-					var culture = new System.Globalization.CultureInfo(profile.SelectedLanguage.CultureValue);
-                    Mango.Resx.AppResources.Culture = culture;
+					Mango.Resx.AppResources.Culture = new System.Globalization.CultureInfo(profile.SelectedLanguage.CultureValue);
                 }
 			});
 
@@ -116,13 +114,12 @@ namespace Mango
 					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: " + page, null);
 					await Task.Delay(5000);
 					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: delay complete", null);
-					var myViewModel = AppNavigation.GetPageViewModel<Mango.ViewModels.MemberVideosViewModel>(Skyline.Forms.AppNavigation.Constants.PageGroups.Main);
-					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: page id: " + myViewModel.PageID, null);
+					Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: page id: " + AppNavigation.GetPageViewModel<Mango.ViewModels.MemberVideosViewModel>(Skyline.Forms.AppNavigation.Constants.PageGroups.Main).PageID, null);
 					switch (page)
 					{
 						case "video":
 							Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: page case video", null);
-							MessagingCenter.Send<MangoApp, string>(AppCtx.application, Mango.Models.MessageNotifications.GotoDeepLink, AppCtx.Instance.PushNotificationDeepLink.ToString());
+							MessagingCenter.Send<App, string>(AppCtx.application, Mango.Models.MessageNotifications.GotoDeepLink, AppCtx.Instance.PushNotificationDeepLink.ToString());
 							break;
 						default:
 							Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Name: page case notfound: " + page, null);

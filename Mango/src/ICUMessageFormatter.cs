@@ -15,17 +15,17 @@ namespace Mango
             try
             {
                 var formatter = new MessageFormatter(true, "en");
-                String localLanguage;
+                String localizedMessage;
                 if (AppCtx.Instance?.User?.Profile?.SelectedLanguage?.CultureValue == null)
                 {
-                    localLanguage = AppResources.ResourceManager.GetString(resourceKey, AppResources.Culture);
+                    localizedMessage = AppResources.ResourceManager.GetString(resourceKey, AppResources.Culture);
                 }
                 else
                 {
-                    localLanguage = AppResources.ResourceManager.GetString(resourceKey, new CultureInfo(AppCtx.Instance.User.Profile.SelectedLanguage.CultureValue));
+                    localizedMessage = AppResources.ResourceManager.GetString(resourceKey, new CultureInfo(AppCtx.Instance.User.Profile.SelectedLanguage.CultureValue));
                 }
                 
-                return formatter.FormatMessage(localLanguage, messageValues);
+                return formatter.FormatMessage(localizedMessage, messageValues);
             }
             catch (Exception ex)
             {

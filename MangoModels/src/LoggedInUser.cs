@@ -48,7 +48,7 @@ namespace Mango.Models
         /// </summary>
         /// <value>The roles.</value>
         [JsonProperty("roles")]
-        public List<ApplilcationRole> Roles { get; set; }
+        public List<ApplicationRole> Roles { get; set; }
 
         /// <summary>
         /// Gets or sets the name of the type.
@@ -59,9 +59,9 @@ namespace Mango.Models
     }
 
     /// <summary>
-    /// Applilcation role.
+    /// Application role.
     /// </summary>
-    public class ApplilcationRole
+    public class ApplicationRole
     {
         /// <summary>
         /// Gets or sets the application.

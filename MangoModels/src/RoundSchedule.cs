@@ -104,8 +104,7 @@ namespace Mango.Models
                 return;
             }
 
-            TimeSpan ts = (TimeSpan)untypedValue;
-            serializer.Serialize(writer, ts.ToString());
+            serializer.Serialize(writer, ((TimeSpan)untypedValue).ToString());
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Mango.Helpers
         /// The location's breadcrumb ("Building > Floor > Room") from the site locations already
         /// loaded by SiteLocationServices; synchronous, as its callers use it.
         /// </summary>
-        public static string GetBreadcrumbByLocationAsync(int locationId)
+        public static string GetBreadcrumbByLocation(int locationId)
         {
             return SiteLocationServices.GetCachedBreadcrumb(locationId);
         }

@@ -116,7 +116,7 @@ namespace Mango.Services
                             if (quickTask.Location != null)
                             {
                                 quickTask.Breadcrumb =
-                                    LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(quickTask.Location.Id);
+                                    LocationToBreadcrumbHelper.GetBreadcrumbByLocation(quickTask.Location.Id);
                             }
 
                             #endregion Check QuickTask Location if null
@@ -126,8 +126,7 @@ namespace Mango.Services
                         _data.Cursor = paging.PageInfo.EndCursor;
                         _data.TotalCount = paging.TotalCount;
                         _quickTasksLastTimeUpdated = DateTime.Now;
-                        var jsonFileService = new JsonFileService();
-                        await jsonFileService.WriteObjectToFile(_quickTasksFilename, _data);
+                        await new JsonFileService().WriteObjectToFile(_quickTasksFilename, _data);
                     }
                 }
 
@@ -150,8 +149,7 @@ namespace Mango.Services
         {
             if (_data.Items.Count == 0)
             {
-                var jsonFileService = new JsonFileService();
-                var cachedData = await jsonFileService.ReadObjectFromFile<PagingListData<QuickTask>>(_quickTasksFilename);
+                var cachedData = await new JsonFileService().ReadObjectFromFile<PagingListData<QuickTask>>(_quickTasksFilename);
                 if (cachedData != null)
                 {
                     _data = cachedData;
@@ -218,8 +216,7 @@ namespace Mango.Services
                         quickTask.Id = (int)id;
                     }
 
-                    List<File> files = json.data.quickTaskCreate.files.ToObject<List<File>>();
-                    quickTask.Files = files;
+                    quickTask.Files = json.data.quickTaskCreate.files.ToObject<List<File>>();
 
                     _data.Items.Insert(0, quickTask);
                     _data.TotalCount++;
@@ -272,8 +269,7 @@ namespace Mango.Services
                 {
                     dynamic json = JObject.Parse(await response.Content.ReadAsStringAsync());
 
-                    List<File> files = json.data.quickTaskEdit.files.ToObject<List<File>>();
-                    quickTask.Files = files;
+                    quickTask.Files = json.data.quickTaskEdit.files.ToObject<List<File>>();
 
                     for (int i = 0; i < _data.Items.Count; i++)
                     {
@@ -314,7 +310,7 @@ namespace Mango.Services
 
                 if (graphQLResponse.Errors == null)
                 {
-                    var success = (bool)(graphQLResponse.Data as JObject)
+                    var success = (graphQLResponse.Data as JObject)
                                         .SelectToken("quickTaskDelete")
                                         .ToObject<bool>();
                     if (success)

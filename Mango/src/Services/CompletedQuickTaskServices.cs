@@ -95,8 +95,7 @@ namespace Mango.Services
 
                     if (response.Data != null)
                     {
-                         JObject jsonResponse = response.Data as JObject;
-                         PagingData<QuickTask> thePagingData = jsonResponse.SelectToken($"quickTasks").ToObject<PagingData<QuickTask>>();
+                         PagingData<QuickTask> thePagingData = (response.Data as JObject).SelectToken("quickTasks").ToObject<PagingData<QuickTask>>();
 
                          if (thePagingData != null && thePagingData.Edges != null)
                          {
@@ -110,7 +109,7 @@ namespace Mango.Services
                                         task.TaskCategoryType = TaskCategoryType.Other;
 
                                    if (null != task.Location)
-                                        task.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(task.Location.Id);
+                                        task.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocation(task.Location.Id);
 
                                    _data.Items.Add(task);
                               }
@@ -119,8 +118,7 @@ namespace Mango.Services
                               _data.TotalCount = thePagingData.TotalCount;
                               _quickTasksLastTimeUpdated = DateTime.Now;
 
-                              JsonFileService fileService = new JsonFileService();
-                              await fileService.WriteObjectToFile(_quickTasksFilename, _data);
+                              await new JsonFileService().WriteObjectToFile(_quickTasksFilename, _data);
                          }
 
                     }

@@ -67,7 +67,7 @@ namespace Mango.Services
                     skippedTask.Reason = Enum.TryParse(skippedTask.SkippedTaskReason, true, out SkippedTaskReason reason) ? reason : SkippedTaskReason.Other;
                     if (skippedTask.RoundLocation?.Location != null)
                     {
-                        skippedTask.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(skippedTask.RoundLocation.Location.Id);
+                        skippedTask.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocation(skippedTask.RoundLocation.Location.Id);
                     }
                 }
             }

@@ -91,7 +91,7 @@ namespace Mango.Views
                 var items = new List<object> { header };
                 foreach (var roundLocation in roundLocations)
                 {
-                    var breadcrumb = roundLocation.Location != null ? LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(roundLocation.Location.Id) : null;
+                    var breadcrumb = roundLocation.Location != null ? LocationToBreadcrumbHelper.GetBreadcrumbByLocation(roundLocation.Location.Id) : null;
                     var isDone = roundLocation.TaskCount != null && roundLocation.TaskCount.Total > 0
                         && roundLocation.TaskCount.Completed + roundLocation.TaskCount.Skipped >= roundLocation.TaskCount.Total;
                     var hasSkipped = roundLocation.TaskCount != null && roundLocation.TaskCount.Skipped > 0;

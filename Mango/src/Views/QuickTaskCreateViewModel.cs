@@ -344,7 +344,7 @@ namespace Mango.Views
             if (_selectedLocationId.HasValue)
             {
                 QuickTask.Location = new Mango.Models.Location { Id = _selectedLocationId.Value };
-                QuickTask.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(_selectedLocationId.Value);
+                QuickTask.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocation(_selectedLocationId.Value);
             }
             else
             {
@@ -501,7 +501,7 @@ namespace Mango.Views
 
                 if (QuickTask.Location != null)
                 {
-                    QuickTask.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(QuickTask.Location.Id);
+                    QuickTask.Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocation(QuickTask.Location.Id);
                 }
             }
             else if (viewParameter != null 
@@ -556,7 +556,7 @@ namespace Mango.Views
                             Id = editLocation.Id,
                             Name = editLocation.Name
                         },
-                        Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocationAsync(editLocation.Id)
+                        Breadcrumb = LocationToBreadcrumbHelper.GetBreadcrumbByLocation(editLocation.Id)
                     };
                 } else
                 {
