@@ -136,7 +136,7 @@ namespace Mango.Views
               {
                   try
                   {
-                      if (SelectedTabIndex != 1)
+                      if (SelectedTabIndex != MainTabs.Overview)
                       {
                           await AppNavigation.PushAsync(new HomeView(), false, true);
                       }

@@ -116,14 +116,12 @@ namespace Mango.Views
 
           foreach (var item in Contacts.Where(x => x.IsSelected))
           {
-            var participant = new Participant
+            participants.Add(new Participant
             {
               Id = item.Id,
               Name = item.Name,
               TypeName = item.TypeName
-            };
-
-            participants.Add(participant);
+            });
           }
 
           await AppNavigation.PushAsync(new ThreadMessagesView(), false, false, new Thread { Participants = participants });

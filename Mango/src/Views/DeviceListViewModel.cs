@@ -84,9 +84,7 @@ namespace Mango.Views
 
         public async Task CreateQuickTask(DeviceListDetailViewModel item)
         {
-            var parentLocation = FindParentLocation(item);
-
-            await AppNavigation.PushAsync(new QuickTaskCreateView(), false, false, parentLocation);
+            await AppNavigation.PushAsync(new QuickTaskCreateView(), false, false, FindParentLocation(item));
         }
 
         public async override Task OnPageLoadedAsync(Type previousPage, object viewParameter)

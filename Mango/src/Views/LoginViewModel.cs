@@ -43,8 +43,7 @@ namespace Mango.Views
 							{
 								IsLoggingIn = true;
 
-								var resultLoggedIn = await AuthClient.Login();
-								loggedIn = resultLoggedIn == true;
+								loggedIn = await AuthClient.Login();
 								if (loggedIn)
 								{
 									await SaveDeviceInfo();

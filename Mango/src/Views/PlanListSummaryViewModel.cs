@@ -25,13 +25,11 @@ namespace Mango.Views
         {
             get
             {
-                var n1 = (object)PlanSummary.PlansCompleted;
-                var n2 = (object)PlanSummary.NumberOfPlans;
-                string txt = ICUMessageFormatter.FormatMessage("NumberOfPlansCompleted", new Dictionary<string, object>() { { "x", n1 }, { "y", n2 } });
+                string txt = ICUMessageFormatter.FormatMessage("NumberOfPlansCompleted", new Dictionary<string, object>() { { "x", PlanSummary.PlansCompleted }, { "y", PlanSummary.NumberOfPlans } });
                 if (PlanSummary.PlansStarted > 0)
                 {
                     txt += " · ";
-                    txt += ICUMessageFormatter.FormatMessage("NumberOfPlansStarted", new Dictionary<string, object>() { { "x", (object)PlanSummary.PlansStarted } });
+                    txt += ICUMessageFormatter.FormatMessage("NumberOfPlansStarted", new Dictionary<string, object>() { { "x", PlanSummary.PlansStarted } });
                 }
                 return txt;
             }
@@ -40,7 +38,7 @@ namespace Mango.Views
         {
             get
             {
-                return ICUMessageFormatter.FormatMessage("NumberOfSkippedTasks", new Dictionary<string, object>() { { "x", (object)PlanSummary.SkippedTasks } });
+                return ICUMessageFormatter.FormatMessage("NumberOfSkippedTasks", new Dictionary<string, object>() { { "x", PlanSummary.SkippedTasks } });
             }
         }
         public string CompletedPercentMessage

@@ -23,8 +23,7 @@ namespace Mango.Views
         {
             if (BindingContext is ProfileViewModel vm)
             {
-                int idx = ((Picker)sender).SelectedIndex;
-                await vm.UpdateLanguage(idx);
+                await vm.UpdateLanguage(((Picker)sender).SelectedIndex);
             }
         }
 

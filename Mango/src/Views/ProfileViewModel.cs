@@ -56,7 +56,7 @@ namespace Mango.Views
         {
             get
             {
-                return "Beta " + AppResources.Version + " " + VersionTracking.CurrentVersion;
+                return Mango.Helpers.Secrets.AppVersionPrefix + " " + AppResources.Version + " " + VersionTracking.CurrentVersion;
             }
         }
 

@@ -270,8 +270,7 @@ namespace Mango.Views
                             return;
                         }
 
-                        var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { SaveMetaData = false, Name = Guid.NewGuid().ToString() + ".png" });
-                        File = file;
+                        File = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { SaveMetaData = false, Name = Guid.NewGuid().ToString() + ".png" });
                     }
                     else
                     {
@@ -295,8 +294,7 @@ namespace Mango.Views
                             return;
                         }
 
-                        var file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions());
-                        File = file;
+                        File = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions());
                     }
                     else
                     {
@@ -463,9 +461,9 @@ namespace Mango.Views
                 if (await AppNavigation.DisplayAlert("", AppResources.DeleteQuickTaskConfirmation, AppResources.Yes, AppResources.Cancel))
                 {
                     IsUpdatingData = true;
-                    var deleteQuickTask = await ActiveQuickTaskServices.DeleteQuickTask(QuickTask.Id);
+                    var deleted = await ActiveQuickTaskServices.DeleteQuickTask(QuickTask.Id);
                     IsUpdatingData = false;
-                    if (deleteQuickTask)
+                    if (deleted)
                     {
                         await AppNavigation.DisplayAlert(AppResources.Success, AppResources.QuickTaskDeleteSuccessMessage, AppResources.Ok);
                         await AppNavigation.PopAsync();
@@ -622,15 +620,14 @@ namespace Mango.Views
             var returnItems = new List<LocationItemViewModel>();
             foreach (var item in treeItems)
             {
-                var newLocationItemVM = new LocationItemViewModel
+                returnItems.Add(new LocationItemViewModel
                 {
                     Name = item.Name,
                     Id = item.Id,
                     HasChildren = item.Children != null && item.Children.Count > 0,
                     HasParent = item.Parent != null,
                     IsSelected = false
-                };
-                returnItems.Add(newLocationItemVM);
+                });
             }
 
             return returnItems;

@@ -67,15 +67,13 @@ namespace Mango.Views
 			await Mango.Services.OfflineTaskServices.SaveOfflineData(offlineTasks);
 		}
 
-		private void SetSyncProgressMessage(int task, int numberOfTasks)
+		private void SetSyncProgressMessage(int taskNumber, int numberOfTasks)
 		{
-			var msg = ICUMessageFormatter.FormatMessage("SyncProgress", new Dictionary<string, object>
+			SyncProgressMessage = ICUMessageFormatter.FormatMessage("SyncProgress", new Dictionary<string, object>
 			{
-				{ "x", task },
+				{ "x", taskNumber },
 				{ "y", numberOfTasks }
 			});
-
-			SyncProgressMessage = msg;
 		}
 	}
 }

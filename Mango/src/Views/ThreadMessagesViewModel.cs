@@ -63,7 +63,7 @@ namespace Mango.Views
                             {
                                 CreatedBy = _user.Id,
                                 Message = Message,
-                                IsCreatedByUser = _user.TypeName.ToLower() == CONST_USER ? true : false
+                                IsCreatedByUser = _user.TypeName.ToLower() == CONST_USER
                             };
 
                             var chatParticipants = new List<ChatParticipant>();
@@ -77,13 +77,13 @@ namespace Mango.Views
                             }
                             newThread.Participants = chatParticipants;
 
-                            int? newTreadId = await MessageServices.CreateThread(newThread);
+                            int? newThreadId = await MessageServices.CreateThread(newThread);
 
-                            if (newTreadId.HasValue)
+                            if (newThreadId.HasValue)
                             {
                                 //Ok, now that the thread is created, cache its id so polling can use it, and load its messages.
 
-                                _thread.Id = newTreadId.Value;
+                                _thread.Id = newThreadId.Value;
                                 Message = string.Empty;
                                 await LoadMessageData();
                             }
@@ -184,9 +184,7 @@ namespace Mango.Views
         {
             if (_thread.Id != 0)
             {
-                var items = await MessageServices.GetThreadMessages(_thread.Id);
-
-                _unformattedMessages = items ?? new List<ThreadMessage>();
+                _unformattedMessages = await MessageServices.GetThreadMessages(_thread.Id) ?? new List<ThreadMessage>();
 
                 BuildMessageList();
             }
@@ -216,12 +214,10 @@ namespace Mango.Views
                     else
                         dateDisplay = $"{message.CreatedAt.DayOfWeek}, {message.CreatedAt:MMMM d}";
 
-                    MessagesDateSeparatorViewModel newDate = new MessagesDateSeparatorViewModel()
+                    newItems.Add(new MessagesDateSeparatorViewModel()
                     {
                         DateDisplay = dateDisplay,
-                    };
-
-                    newItems.Add(newDate);
+                    });
 
                     currentDateSeparator = message.CreatedAt;
                 }
